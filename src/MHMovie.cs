@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component with no behaviour yet.
+/// </summary>
+public class MHMovie : MonoBehaviour
+{
+    public MHMovie()
+    {
+    }
+}

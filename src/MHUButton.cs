@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder class with no behaviour yet.
+/// </summary>
+public class MHUButton
+{
+    public MHUButton()
+    {
+    }
+}
