@@ -41,6 +41,7 @@ public class RobotTrainerControl : MHGameObject {
         // Controllers start before the view switch so the camera and vehicle exist. The init flag
         // and the host notice come last.
         CameraControl.getInstance.start();
+        VehicleContol.getInstance.start();
         EnvironmentControl.getInstance.start();
         InputControl.getInstance.start();
         LineController.getInstance.start();

@@ -1,0 +1,68 @@
+// The example host: starts the stand-in player, prints each notice the app would receive, and sends
+// typed commands to PlatformCallReceiver as the Android app does (see README for the commands).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        string repo = findRepo();
+        Application.persistentDataPath = Path.GetFullPath(option(args, "--data") ?? Path.Combine(repo, "work", "data"));
+        Directory.CreateDirectory(Application.persistentDataPath);
+        MHConstant.mEND_POINT = Path.GetFullPath(option(args, "--oss") ?? Path.Combine(repo, "stubs", "oss"));
+        if (args.Contains("-v")) Debug.StandInLogged += (type, message) => Console.Error.WriteLine("[" + type + "] " + message);
+        AndroidJavaClass.StandInCalled += call => Console.WriteLine(call);
+
+        StandInPlayer.Start();
+        StandInPlayer.Seconds(1f);
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string argument = space < 0 ? null : line.Substring(space + 1).Trim();
+            switch (command)
+            {
+                case "quit": StandInPlayer.Quit(); return 0;
+                case "wait": StandInPlayer.Seconds(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+                case "show": Console.Write(SceneText.Render()); break;
+                case "touch": Input.StandInSetTouches(argument.Split(' ').Select(point).ToArray()); break;
+                case "release": Input.StandInRelease(); break;
+                default:
+                    GameObject receiver = GameObject.Find("PlatformCallReceiver");
+                    if (receiver == null) Console.Error.WriteLine("no PlatformCallReceiver yet");
+                    else receiver.SendMessage(command, argument);
+                    break;
+            }
+        }
+        StandInPlayer.Quit();
+        return 0;
+    }
+
+    static Vector2 point(string xy)
+    {
+        string[] p = xy.Split(',');
+        return new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture));
+    }
+
+    static string option(string[] args, string name)
+    {
+        int i = Array.IndexOf(args, name);
+        return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
+    }
+
+    // the checkout this host was built in (it holds stubs/)
+    static string findRepo()
+    {
+        for (string dir = AppDomain.CurrentDomain.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
+            if (Directory.Exists(Path.Combine(dir, "stubs")) && Directory.Exists(Path.Combine(dir, "src"))) return dir;
+        return Directory.GetCurrentDirectory();
+    }
+}

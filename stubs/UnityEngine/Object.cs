@@ -1,0 +1,441 @@
+// Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour, MonoBehaviour):
+// plain and deterministic, enough to run the project's scripts as the Unity player would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum HideFlags { None }
+
+    public class Object
+    {
+        static int sNextId;
+        int mId = ++sNextId;
+        string mName = "";
+        internal bool mDestroyed;
+
+        public virtual string name { get { return mName; } set { mName = value; } }
+        public HideFlags hideFlags;
+        public int GetInstanceID() { return mId; }
+
+        static bool isNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed; }
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = isNull(a), bn = isNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !isNull(o); }
+        public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && isNull(this)); }
+        public override int GetHashCode() { return mId; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        // an asset copy (Material, Sprite, ...) made by Instantiate or by Renderer.material
+        internal virtual Object cloneAsset()
+        {
+            Object o = (Object)MemberwiseClone();
+            o.mId = ++sNextId;
+            return o;
+        }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float delay)
+        {
+            if (obj) StandInPlayer.queueDestroy(obj);
+        }
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!obj) return;
+            if (obj is GameObject go) go.destroyNow();
+            else if (obj is Component c) c.gameObject.removeComponent(c);
+            else obj.mDestroyed = true;
+        }
+        public static void DontDestroyOnLoad(Object target) { }
+
+        public static Object Instantiate(Object original) { return Instantiate(original, null); }
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            if (original is GameObject go) return Clone.instantiate(go, parent);
+            if (original is Component c)
+            {
+                GameObject copy = Clone.instantiate(c.gameObject, parent);
+                return copy.GetComponents<Component>()[Array.IndexOf(c.gameObject.GetComponents<Component>(), c)];
+            }
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            Object o = original.cloneAsset();
+            o.name = original.name + "(Clone)";
+            return o;
+        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Object o = Instantiate(original, null);
+            Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
+            if (t != null) { t.position = position; t.rotation = rotation; }
+            return o;
+        }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject go in StandInPlayer.allObjects(false))
+            {
+                T c = go.GetComponent(typeof(T)) as T;
+                if (c) return c;
+            }
+            return null;
+        }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> mComponents = new List<Component>();
+        internal bool mActiveSelf = true;
+        internal bool mIsAsset;
+        public int layer;
+        public string tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            mIsAsset = asset;
+            Transform t = new Transform();
+            t.mGameObject = this;
+            mComponents.Add(t);
+            if (!asset) StandInPlayer.sRoots.Add(this);
+        }
+
+        public Transform transform { get { return (Transform)mComponents[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return mActiveSelf; } }
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (mDestroyed || mIsAsset || !mActiveSelf) return false;
+                Transform p = transform.mParent;
+                return p == null || p.gameObject.activeInHierarchy;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (mActiveSelf == value) return;
+            List<GameObject> before = StandInPlayer.activeSubtree(this);
+            mActiveSelf = value;
+            if (value) StandInPlayer.wake(StandInPlayer.activeSubtree(this));
+            else StandInPlayer.sleep(before);
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            Component c = addComponentSilently(type);
+            if (activeInHierarchy) StandInPlayer.wakeComponent(c);
+            return c;
+        }
+        internal Component addComponentSilently(Type type)
+        {
+            if (type == typeof(Transform)) return transform;
+            if (type == typeof(RectTransform))
+            {
+                if (transform is RectTransform rt) return rt;
+                RectTransform r = new RectTransform();
+                r.mGameObject = this;
+                transform.moveTo(r);
+                mComponents[0] = r;
+                return r;
+            }
+            Component c = (Component)Activator.CreateInstance(type, true);
+            c.mGameObject = this;
+            mComponents.Add(c);
+            return c;
+        }
+        internal void removeComponent(Component c)
+        {
+            if (c is Transform) { destroyNow(); return; }
+            if (!mComponents.Remove(c)) return;
+            if (c is MonoBehaviour mb && mb.mAwoken && activeInHierarchy)
+            {
+                if (mb.enabled) StandInPlayer.sendMessage(mb, "OnDisable");
+                StandInPlayer.sendMessage(mb, "OnDestroy");
+            }
+            if (c is MonoBehaviour m) m.StopAllCoroutines();
+            c.mDestroyed = true;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in mComponents) if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in mComponents) if (c.GetType().Name == type) return c;
+            return null;
+        }
+        public T[] GetComponents<T>() { return mComponents.Where(c => c is T).Cast<T>().ToArray(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            T[] all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            List<T> list = new List<T>();
+            if (includeInactive || mIsAsset || activeInHierarchy) collect(this, list, includeInactive);
+            return list.ToArray();
+        }
+        static void collect<T>(GameObject go, List<T> list, bool includeInactive)
+        {
+            if (!includeInactive && !go.mActiveSelf) return;
+            foreach (Component c in go.mComponents) if (c is T t) list.Add(t);
+            foreach (Transform child in go.transform.mChildren) collect(child.gameObject, list, includeInactive);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.mParent)
+            {
+                object c = t.gameObject.GetComponent(typeof(T));
+                if (c != null) return (T)c;
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool found = false;
+            foreach (Component c in mComponents.ToArray())
+                if (c is MonoBehaviour mb && !mb.mDestroyed) found |= StandInPlayer.sendMessage(mb, methodName, value, true);
+            if (!found && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in StandInPlayer.allObjects(false)) if (go.name == name) return go;
+            return null;
+        }
+
+        internal void destroyNow()
+        {
+            if (mDestroyed) return;
+            bool wasActive = activeInHierarchy;
+            foreach (Transform child in transform.mChildren.ToArray()) child.gameObject.destroyNow();
+            foreach (Component c in mComponents.ToArray())
+            {
+                if (c is MonoBehaviour mb)
+                {
+                    if (mb.mAwoken && wasActive)
+                    {
+                        if (mb.enabled) StandInPlayer.sendMessage(mb, "OnDisable");
+                        StandInPlayer.sendMessage(mb, "OnDestroy");
+                    }
+                    mb.StopAllCoroutines();
+                }
+                c.mDestroyed = true;
+            }
+            if (transform.mParent != null) transform.mParent.mChildren.Remove(transform);
+            StandInPlayer.sRoots.Remove(this);
+            mDestroyed = true;
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject mGameObject;
+        public GameObject gameObject { get { return mGameObject; } }
+        public Transform transform { get { return mGameObject.transform; } }
+        public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
+        public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
+
+        public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
+        public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
+
+        // what the text view of the screen shows for this component; null shows nothing
+        internal virtual string describe() { return null; }
+    }
+
+    public class Behaviour : Component
+    {
+        bool mEnabled = true;
+        public bool enabled
+        {
+            get { return mEnabled; }
+            set
+            {
+                if (mEnabled == value) return;
+                mEnabled = value;
+                if (this is MonoBehaviour mb && mb.mAwoken && gameObject.activeInHierarchy)
+                    StandInPlayer.sendMessage(mb, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled { get { return mEnabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool mAwoken, mStarted;
+        internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
+
+        public bool useGUILayout = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return startCoroutine(routine, null);
+        }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            IEnumerator e = StandInPlayer.invoke(this, methodName, null) as IEnumerator;
+            return e == null ? null : startCoroutine(e, methodName);
+        }
+        Coroutine startCoroutine(IEnumerator routine, string methodName)
+        {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
+            Coroutine co = new Coroutine(this, routine, methodName);
+            mCoroutines.Add(co);
+            co.step();
+            return co;
+        }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in mCoroutines.ToArray()) if (co.mMethodName == methodName) co.stop();
+        }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in mCoroutines.ToArray()) if (co.mRoot == routine) co.stop();
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stop(); }
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in mCoroutines.ToArray()) co.stop();
+        }
+        public void Invoke(string methodName, float time) { StartCoroutine(invokeLater(methodName, time)); }
+        IEnumerator invokeLater(string methodName, float time)
+        {
+            yield return new WaitForSeconds(time);
+            StandInPlayer.invoke(this, methodName, null);
+        }
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float mSeconds;
+        public WaitForSeconds(float seconds) { mSeconds = seconds; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; } = true;
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public bool allowSceneActivation = true;
+    }
+
+    // a running coroutine: a stack of nested enumerators and what the top one waits for
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour mOwner;
+        internal readonly IEnumerator mRoot;
+        internal readonly string mMethodName;
+        readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
+        double mWaitUntil = double.MinValue;
+        object mWaitFor;
+        int mWaitFrame = -1;
+        internal bool mDone;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            mOwner = owner; mRoot = routine; mMethodName = methodName;
+            mStack.Push(routine);
+        }
+
+        internal void stop()
+        {
+            mDone = true;
+            mOwner.mCoroutines.Remove(this);
+        }
+
+        internal bool ready()
+        {
+            if (Time.frameCount <= mWaitFrame) return false;
+            if (Time.timeAsDouble + 1e-6 < mWaitUntil) return false;
+            if (mWaitFor is AsyncOperation op && !op.isDone) return false;
+            if (mWaitFor is Coroutine co && !co.mDone) return false;
+            return true;
+        }
+
+        internal void step()
+        {
+            while (!mDone)
+            {
+                IEnumerator top = mStack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { StandInPlayer.report(e); stop(); return; }
+                if (mDone) return;
+                if (!more)
+                {
+                    mStack.Pop();
+                    if (mStack.Count == 0) { stop(); return; }
+                    continue;
+                }
+                object y = top.Current;
+                mWaitFor = null; mWaitUntil = double.MinValue; mWaitFrame = Time.frameCount;
+                if (y is IEnumerator nested) { mStack.Push(nested); continue; }
+                if (y is WaitForSeconds ws) mWaitUntil = Time.timeAsDouble + ws.mSeconds;
+                else mWaitFor = y;
+                return;
+            }
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    {
+        public RuntimeInitializeOnLoadMethodAttribute() { }
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
+    }
+}
