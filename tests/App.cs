@@ -29,6 +29,27 @@ static class App
         GameObject.Find("PlatformCallReceiver").SendMessage(method, argument);
     }
 
+    /// <summary>The repo's readable sample content (stubs/sample).</summary>
+    public static string Sample
+    {
+        get
+        {
+            string dir = System.AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "stubs", "sample"))) dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "stubs", "sample");
+        }
+    }
+
+    /// <summary>Loads a sample site and its vehicle without a server: their bundles lie in the native folder.</summary>
+    public static void LoadSite(string site = "site_1", string vehicle = "vehicle_2")
+    {
+        Start();
+        File.Copy(Path.Combine(Sample, vehicle + ".prefab"), Path.Combine(Data, vehicle + ".unity3d"), true);
+        File.Copy(Path.Combine(Sample, site + ".prefab"), Path.Combine(Data, site + ".unity3d"), true);
+        Send("setEnvironment", site);
+        StandInPlayer.Frames(3);
+    }
+
     public static int Notices(string call)
     {
         lock (AndroidJavaClass.StandInCalls) return AndroidJavaClass.StandInCalls.Count(c => c == call);
