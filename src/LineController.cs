@@ -29,6 +29,9 @@ public class LineController : MHGameObject {
         }
     }
     public void start() {
+
+        mLine = MHWidget.addChild<Line>(getGameObject);
+        mLine.start();
     }
     public void update() {
     }
@@ -95,6 +98,9 @@ public class LineController : MHGameObject {
                 int _index = int.Parse(_info[2]);
 
                 if (RobotTrainerControl.getInstance.mBianHao.ContainsKey(_bianhao)) {
+
+                    // Shown, blinking by the flag; a colour index above 4 keeps the lowest colour set.
+                    RobotTrainerControl.getInstance.mBianHao[_bianhao].setLineAttribute(1, _index, int.MaxValue);
                 }
             }
         }
