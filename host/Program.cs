@@ -1,6 +1,7 @@
 // The example host: starts the stand-in player, prints each notice the app would receive, and sends
 // typed commands to PlatformCallReceiver as the Android app does (see README for the commands).
 using System;
+using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,8 @@ static class Program
     static int Main(string[] args)
     {
         string repo = findRepo();
+        int publishAt = Array.IndexOf(args, "--publish");
+        if (publishAt >= 0) return publish(args[publishAt + 1], args[publishAt + 2]);
         Application.persistentDataPath = Path.GetFullPath(option(args, "--data") ?? Path.Combine(repo, "work", "data"));
         Directory.CreateDirectory(Application.persistentDataPath);
         MHConstant.mEND_POINT = Path.GetFullPath(option(args, "--oss") ?? Path.Combine(repo, "stubs", "oss"));
@@ -27,7 +30,7 @@ static class Program
             if (line.Length == 0 || line.StartsWith("#")) continue;
             int space = line.IndexOf(' ');
             string command = space < 0 ? line : line.Substring(0, space);
-            string argument = space < 0 ? null : line.Substring(space + 1).Trim();
+            string argument = space < 0 ? "" : line.Substring(space + 1).Trim(); // UnitySendMessage always sends a string
             switch (command)
             {
                 case "quit": StandInPlayer.Quit(); return 0;
@@ -43,6 +46,32 @@ static class Program
             }
         }
         StandInPlayer.Quit();
+        return 0;
+    }
+
+    // --publish <sourceDir> <storageRoot>: packs the readable sources (version.txt, the record file of
+    // that version, one <name>.prefab per record) with DLABTool and uploads them as the server keeps them
+    static int publish(string source, string root)
+    {
+        Directory.CreateDirectory(root);
+        MHConstant.mEND_POINT = Path.GetFullPath(root);
+        DLResourceTransmiter server = new DLResourceTransmiter(DLResourceTransmiter.TransmitType.OSS);
+        string packed = Path.GetTempFileName();
+        Action<string, string> put = (file, key) =>
+        {
+            DLABTool.CompressFileLZMA(Path.Combine(source, file), packed);
+            server.uploadFile(key, packed, () => Console.WriteLine(key));
+        };
+        Func<string, Hashtable> read = file => MHTool.jsonDecode(File.ReadAllText(Path.Combine(source, file))) as Hashtable;
+        string records = "json_record_hash_" + read("version.txt")["Version"] + ".txt";
+        put("version.txt", "version.zip");
+        put(records, records.Replace(".txt", ".zip"));
+        foreach (Hashtable item in new DataInfo.ABRecordFile(read(records)).Records)
+        {
+            DataInfo.ABRecord record = new DataInfo.ABRecord(item);
+            put(record.ABName.Replace(".unity3d", ".prefab"), "abs/" + record.ABName.Replace(".unity3d", "_" + record.ABVersion + ".zip"));
+        }
+        File.Delete(packed);
         return 0;
     }
 

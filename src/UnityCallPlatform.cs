@@ -66,6 +66,6 @@ public class UnityCallPlatform
 
     public void unityFirstLoadEnvironmentFail()
     {
-
+        mAjc.CallStatic("loadEnvironmentFail");
     }
 }

@@ -27,11 +27,10 @@ public class VersionController
 	{
 		Hashtable _hashtable = new Hashtable ();
 
-		// Despite the name, the argument is used as a file path for the existence check and is
-		// then decoded as JSON text.
+		// Despite the name, the argument is the path of the JSON file.
 		if (File.Exists (_jsonText))
 		{
-			_hashtable = MHTool.jsonDecode (_jsonText) as Hashtable;
+			_hashtable = MHTool.jsonDecode (getJson (_jsonText)) as Hashtable;
 		}
 
 		return _hashtable;
