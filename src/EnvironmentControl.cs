@@ -141,6 +141,8 @@ public class EnvironmentControl : MHGameObject {
                     MainUI.getInstance.setMask(false);
 
                     mEnvironmentTerrain = getTerrainMesh(mArea);
+                    MainUI.getInstance.showMipMapUI();
+                    MainUI.getInstance.initMap(mEnvironmentTerrain, mRobotConfig);
 
                     getBianHaoInfo(mArea);
 
@@ -308,6 +310,8 @@ public class EnvironmentControl : MHGameObject {
                     MainUI.getInstance.setMask(false);
 
                     mEnvironmentTerrain = getTerrainMesh(mArea);
+                    MainUI.getInstance.showMipMapUI();
+                    MainUI.getInstance.initMap(mEnvironmentTerrain, mRobotConfig);
 
                     getBianHaoInfo(mArea);
 

@@ -39,8 +39,9 @@ public class LineUIDis : MHGameObject
     const float mORIGIN_LENGHT = 1024f;
 
     bool mLineDis = false;
-    bool mIsLeftLine = false;
-    bool mIsRightLine = false;
+    // Static: each line's update sets the scale of both the "L" and the "R" line.
+    static bool mIsLeftLine = false;
+    static bool mIsRightLine = false;
     string mHsj_Left_Gam;
     string mHsj_Right_Gam;
 

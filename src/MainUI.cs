@@ -97,6 +97,8 @@ public class MainUI : MHGameObject
         mMainVehicleUI.update();
         // mLineUI is taken from the MainVehicleUI prefab, which must carry a LineUI component.
         mLineUI.update();
+        if (null != mMapUI)
+            mMapUI.update();
     }
 
     #region 小车UI系统 - 相关调用方法

@@ -38,6 +38,9 @@ namespace UnityEngine
                 if (d != null) parts.Add(d);
                 else if (c.GetType().Assembly != typeof(Object).Assembly) scripts.Add(c.GetType().Name);
             }
+            // a bare UI rect (a frame or container) shows its size, which graphics show themselves
+            if (parts.Count == 0 && t is RectTransform r && r.sizeDelta != Vector2.zero)
+                parts.Add("size " + Fmt.F(r.sizeDelta.x) + "x" + Fmt.F(r.sizeDelta.y));
             if (scripts.Count > 0) sb.Append(" {").Append(string.Join(", ", scripts.ToArray())).Append('}');
             if (parts.Count > 0) sb.Append(" | ").Append(string.Join(" | ", parts.ToArray()));
             sb.Append('\n');

@@ -74,7 +74,17 @@ namespace UnityEngine
                 return mParent == null ? m : mParent.localToWorldMatrix * m;
             }
         }
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+        // each level inverted on its own: a zero scale axis (a UI scale set from a Vector2) maps to 0, the other axes stay
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 s = mLocalScale;
+                Matrix4x4 m = Matrix4x4.Scale(new Vector3(inv(s.x), inv(s.y), inv(s.z))) * Matrix4x4.Rotate(Quaternion.Inverse(mLocalRotation)) * Matrix4x4.Translate(-mLocalPosition);
+                return mParent == null ? m : m * mParent.worldToLocalMatrix;
+            }
+        }
+        static float inv(float s) { return s == 0 ? 0 : 1 / s; }
 
         public Vector3 position
         {
