@@ -203,8 +203,9 @@ public class EnvironmentControl : MHGameObject {
                     MHDebug.LogError("OSS*VEHICLE");
                     mVehicleName = _vehicleName;
 
-                    // The new vehicle replaces VehicleContol.mMainCar, which then receives the
-                    // per-frame updates.
+                    // The new vehicle replaces VehicleContol.mMainCar (the start-up car goes), and
+                    // then receives the per-frame updates.
+                    if (VehicleContol.getInstance.mMainCar) DestroyImmediate(VehicleContol.getInstance.mMainCar.getGameObject);
                     VehicleContol.getInstance.mMainCar = mVehicle.GetComponent<MainVehicle>();
                     VehicleContol.getInstance.mMainCar.start();
 
@@ -326,6 +327,7 @@ public class EnvironmentControl : MHGameObject {
                     mVehicle = MHWidget.addChildWithPrefab(VehicleContol.getInstance.getGameObject, MHWidget.Instantiate(obj));
                     mVehicleName = _abName;
 
+                    if (VehicleContol.getInstance.mMainCar) DestroyImmediate(VehicleContol.getInstance.mMainCar.getGameObject);
                     VehicleContol.getInstance.mMainCar = mVehicle.GetComponent<MainVehicle>();
                     VehicleContol.getInstance.mMainCar.start();                   
                     break;

@@ -79,6 +79,7 @@ public class LoadingTests
         MainVehicle car = VehicleContol.getInstance.mMainCar;
         Assert.Equal("vehicle_2", car.name);
         Assert.Equal("Vehicle", car.transform.parent.name);
+        Assert.Equal(1, car.transform.parent.childCount);
         Transform site = EnvironmentControl.getInstance.transform.GetChild(0);
         Assert.Equal(1, EnvironmentControl.getInstance.transform.childCount);
         Assert.Equal("site_1(Clone)", site.name);
