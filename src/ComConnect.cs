@@ -225,6 +225,7 @@ public class ComConnect {
 				mComData.receiveBuilder.Append (_hexStr);
 				// The whole pending buffer is converted back from hex on every byte.
 				byte[] _totalBytes = MHTool.hexStringToByteArray(mComData.receiveBuilder.ToString ());
+				mComData.receiveBytes = _totalBytes;
 				int _passLength = 0;
 				int _remainLength = _totalBytes.Length;
 				unpacking (_totalBytes , mComData , _passLength , _remainLength);
