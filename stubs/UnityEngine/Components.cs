@@ -61,13 +61,11 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        internal Texture2D() { }
     }
     public class RenderTexture : Texture
     {
         public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        internal RenderTexture() { }
     }
 
     public class Sprite : Object
@@ -82,7 +80,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     public class Renderer : Component
     {
@@ -103,8 +101,6 @@ namespace UnityEngine
             set { sharedMaterial = value; }
         }
         public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
-        public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         /// <summary>The box of a unit mesh under this transform.</summary>
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         internal override string describe()
@@ -119,14 +115,11 @@ namespace UnityEngine
     {
         Vector3[] mPositions = new Vector3[2];
         public float widthMultiplier = 1f;
-        public bool useWorldSpace = true;
-        public Color startColor = Color.white, endColor = Color.white;
         public int positionCount
         {
             get { return mPositions.Length; }
             set { Array.Resize(ref mPositions, value); }
         }
-        public void SetPosition(int index, Vector3 position) { mPositions[index] = position; }
         public Vector3 GetPosition(int index) { return mPositions[index]; }
         public void SetPositions(Vector3[] positions)
         {
@@ -144,46 +137,20 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
         internal override string describe() { return "TextMesh \"" + text + "\""; }
     }
 
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1f, range = 10f, spotAngle = 30f;
-    }
-
-    public class Projector : Behaviour { }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public class Light : Behaviour { }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         bool mHasProjection, mHasWorldToCamera;
         Matrix4x4 mProjection, mWorldToCamera;
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in StandInPlayer.allObjects(false))
-                {
-                    Camera c = go.GetComponent<Camera>();
-                    if (c && c.enabled && go.tag == "MainCamera") return c;
-                }
-                return null;
-            }
-        }
 
         public Rect pixelRect
         {
@@ -194,8 +161,6 @@ namespace UnityEngine
                 return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
             }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
 
         public Matrix4x4 projectionMatrix
@@ -227,12 +192,6 @@ namespace UnityEngine
             Rect pr = pixelRect;
             return new Vector3((clip.x / w + 1f) * 0.5f * pr.width + pr.x, (clip.y / w + 1f) * 0.5f * pr.height + pr.y, -view.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            Rect pr = pixelRect;
-            return new Vector3((s.x - pr.x) / pr.width, (s.y - pr.y) / pr.height, s.z);
-        }
 
         internal override string describe()
         {
@@ -243,26 +202,17 @@ namespace UnityEngine
         }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
-    }
-
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         internal virtual bool raycast(Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit hit) { hit = default(RaycastHit); return false; }
     }
 
@@ -306,14 +256,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
-
         /// <summary>The nearest enabled collider on an active object in the mask along the ray.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -341,11 +283,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> mPlaying = new Dictionary<string, float>();
         readonly Dictionary<string, float> mLengths = new Dictionary<string, float>();
-        public void AddClip(AnimationClip clip, string newName) { mLengths[newName] = clip.length; }
         public bool Play(string animation) { mPlaying[animation] = Time.time; return true; }
         public void Stop(string name) { mPlaying.Remove(name); }
-        public void Stop() { mPlaying.Clear(); }
-        public bool isPlaying { get { foreach (string n in new List<string>(mPlaying.Keys)) if (IsPlaying(n)) return true; return false; } }
         public bool IsPlaying(string name)
         {
             float start, length;
@@ -354,7 +293,6 @@ namespace UnityEngine
             return true;
         }
     }
-    public class AnimationClip : Object { public float length; }
 
     public struct AnimatorStateInfo
     {
@@ -379,6 +317,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    // the namespace a script imports; its renderers' shadow setting
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    // the namespace a script imports (nothing in it is used)
+    public enum ShadowCastingMode { }
 }
