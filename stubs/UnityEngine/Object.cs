@@ -8,8 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-    public enum HideFlags { None }
+    public enum PrimitiveType { Cube }
 
     public class Object
     {
@@ -19,8 +18,6 @@ namespace UnityEngine
         internal bool mDestroyed;
 
         public virtual string name { get { return mName; } set { mName = value; } }
-        public HideFlags hideFlags;
-        public int GetInstanceID() { return mId; }
 
         static bool isNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed; }
         public static bool operator ==(Object a, Object b)
@@ -71,26 +68,7 @@ namespace UnityEngine
             o.name = original.name + "(Clone)";
             return o;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original, null);
-            Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in StandInPlayer.allObjects(false))
-            {
-                T c = go.GetComponent(typeof(T)) as T;
-                if (c) return c;
-            }
-            return null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -103,10 +81,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -182,11 +156,6 @@ namespace UnityEngine
             foreach (Component c in mComponents) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in mComponents) if (c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return mComponents.Where(c => c is T).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -205,17 +174,7 @@ namespace UnityEngine
             foreach (Component c in go.mComponents) if (c is T t) list.Add(t);
             foreach (Transform child in go.transform.mChildren) collect(child.gameObject, list, includeInactive);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.mParent)
-            {
-                object c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)c;
-            }
-            return default(T);
-        }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -271,17 +230,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject.transform; } }
         public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
-        public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
 
         // what the text view of the screen shows for this component; null shows nothing
         internal virtual string describe() { return null; }
@@ -301,15 +252,12 @@ namespace UnityEngine
                     StandInPlayer.sendMessage(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return mEnabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool mAwoken, mStarted;
         internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -336,22 +284,10 @@ namespace UnityEngine
         {
             foreach (Coroutine co in mCoroutines.ToArray()) if (co.mMethodName == methodName) co.stop();
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in mCoroutines.ToArray()) if (co.mRoot == routine) co.stop();
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stop(); }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in mCoroutines.ToArray()) co.stop();
         }
-        public void Invoke(string methodName, float time) { StartCoroutine(invokeLater(methodName, time)); }
-        IEnumerator invokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            StandInPlayer.invoke(this, methodName, null);
-        }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -360,21 +296,16 @@ namespace UnityEngine
         internal readonly float mSeconds;
         public WaitForSeconds(float seconds) { mSeconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
     }
 
     // a running coroutine: a stack of nested enumerators and what the top one waits for
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour mOwner;
-        internal readonly IEnumerator mRoot;
         internal readonly string mMethodName;
         readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
         double mWaitUntil = double.MinValue;
@@ -384,7 +315,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            mOwner = owner; mRoot = routine; mMethodName = methodName;
+            mOwner = owner; mMethodName = methodName;
             mStack.Push(routine);
         }
 
@@ -431,11 +362,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
         public RuntimeInitializeOnLoadMethodAttribute() { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
 }
