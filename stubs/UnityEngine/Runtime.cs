@@ -12,12 +12,8 @@ namespace UnityEngine
     {
         static double sTime;
         public static float deltaTime { get { return 1f / 60f; } }
-        public static float fixedDeltaTime { get { return 1f / 60f; } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float timeScale = 1f;
         public static float time { get { return (float)sTime; } }
         public static double timeAsDouble { get { return sTime; } }
-        public static float realtimeSinceStartup { get { return (float)sTime; } }
         public static int frameCount { get; private set; }
         internal static void advance() { frameCount++; sTime = frameCount / 60.0; }
     }
@@ -38,10 +34,7 @@ namespace UnityEngine
     {
         /// <summary>The folder the host or the tests choose.</summary>
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "robot-trainer");
-        public static string dataPath { get { return StandInData.Root; } }
         public static int targetFrameRate = -1;
-        public static bool isPlaying { get { return StandInPlayer.Started; } }
-        public static string version = "1.0";
     }
 
     public static class SystemInfo
@@ -70,7 +63,7 @@ namespace UnityEngine
     public interface ILogger { bool logEnabled { get; set; } }
     sealed class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error }
 
     public static class Debug
     {
@@ -83,15 +76,11 @@ namespace UnityEngine
             if (!unityLogger.logEnabled) return;
             StandInLogged?.Invoke(type, message == null ? "Null" : message.ToString());
         }
-        public static void Log(object message) { log(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { log(LogType.Log, string.Format(format, args)); }
-        public static void LogWarning(object message) { log(LogType.Warning, message); }
         public static void LogError(object message) { log(LogType.Error, message); }
         public static void LogErrorFormat(string format, params object[] args) { log(LogType.Error, string.Format(format, args)); }
-        public static void LogException(Exception exception) { log(LogType.Exception, exception); }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary }
 
     public struct Touch
     {
@@ -108,7 +97,6 @@ namespace UnityEngine
         public static int touchCount { get { return sTouches.Length; } }
         public static Touch[] touches { get { return (Touch[])sTouches.Clone(); } }
         public static Touch GetTouch(int index) { return sTouches[index]; }
-        public static bool touchSupported { get { return true; } }
 
         /// <summary>Host/tests: the fingers now on the screen, in pixels (finger i keeps id i).</summary>
         public static void StandInSetTouches(params Vector2[] positions)
@@ -135,10 +123,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-
         public static int NameToLayer(string layerName)
         {
             foreach (KeyValuePair<int, string> kv in StandInData.Layers) if (kv.Value == layerName) return kv.Key;
@@ -148,12 +132,6 @@ namespace UnityEngine
         {
             string name;
             return StandInData.Layers.TryGetValue(layer, out name) ? name : "";
-        }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
         }
     }
 
