@@ -4,19 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
         internal override string describe() { return "alpha " + Fmt.F(alpha); }
     }
 }
@@ -26,11 +21,7 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour { }
 
     public class BaseEventData { }
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
-        public int pointerId;
-    }
+    public class PointerEventData : BaseEventData { }
 
     public class EventSystem : UIBehaviour
     {
@@ -46,7 +37,6 @@ namespace UnityEngine.EventSystems
                 if (t.fingerId == pointerId) return UI.Graphic.hit(t.position) != null;
             return false;
         }
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
     }
 
     public class EventTrigger : MonoBehaviour
@@ -89,7 +79,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
         internal override string describe()
         {
             if (!enabled) return null;
