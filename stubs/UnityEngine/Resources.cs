@@ -42,7 +42,6 @@ namespace UnityEngine
             return PrefabForm.asType(asset, type);
         }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     // PNG placeholders: the size is read from the header
@@ -59,7 +58,6 @@ namespace UnityEngine
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-        public Object[] allAssets { get { return asset == null ? new Object[0] : new[] { asset }; } }
     }
 
     /// <summary>A bundle file holds one prefab in the prefab form; its asset name is the prefab root's name.</summary>
@@ -73,17 +71,13 @@ namespace UnityEngine
             try { return new AssetBundle { mPrefab = PrefabForm.read(path), name = Path.GetFileName(path) }; }
             catch (Exception e) { Debug.LogError("Failed to read data for the AssetBundle '" + path + "': " + e.Message); return null; }
         }
-        public string[] GetAllAssetNames() { return new[] { mPrefab.name.ToLowerInvariant() }; }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
         public Object LoadAsset(string name, Type type)
         {
             return string.Equals(name, mPrefab.name, StringComparison.OrdinalIgnoreCase) ? PrefabForm.asType(mPrefab, type) : null;
         }
         public Object[] LoadAllAssets() { return new Object[] { mPrefab }; }
-        public Object[] LoadAllAssets(Type type) { Object o = PrefabForm.asType(mPrefab, type); return o == null ? new Object[0] : new[] { o }; }
         public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = LoadAsset(name) }; }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type) }; }
         public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) Object.DestroyImmediate(mPrefab); }
     }
 
