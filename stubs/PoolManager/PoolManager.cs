@@ -28,11 +28,6 @@ namespace PathologicalGames
             return pool;
         }
 
-        public SpawnPool this[string poolName]
-        {
-            get { return mPools[poolName]; }
-        }
-
         internal void Remove(SpawnPool pool)
         {
             if (pool.poolName != null && mPools.TryGetValue(pool.poolName, out SpawnPool known) && ReferenceEquals(known, pool))

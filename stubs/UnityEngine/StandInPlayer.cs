@@ -92,7 +92,6 @@ namespace UnityEngine
             list.Add(go);
             foreach (Transform c in go.transform.mChildren.ToArray()) addTree(c.gameObject, list, includeInactive);
         }
-        public static IList<GameObject> Roots { get { return sRoots.AsReadOnly(); } }
 
         internal static List<GameObject> activeSubtree(GameObject go)
         {
