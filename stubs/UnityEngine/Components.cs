@@ -149,8 +149,8 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
-        bool mHasProjection, mHasWorldToCamera;
-        Matrix4x4 mProjection, mWorldToCamera;
+        bool mHasProjection;
+        Matrix4x4 mProjection;
 
         public Rect pixelRect
         {
@@ -179,10 +179,9 @@ namespace UnityEngine
         /// <summary>World to camera space: camera looks down -z (OpenGL convention, like Unity).</summary>
         public Matrix4x4 worldToCameraMatrix
         {
-            get { return mHasWorldToCamera ? mWorldToCamera : Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; }
-            set { mWorldToCamera = value; mHasWorldToCamera = true; }
+            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; }
         }
-        public void ResetWorldToCameraMatrix() { mHasWorldToCamera = false; }
+        public void ResetWorldToCameraMatrix() { }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
