@@ -54,12 +54,10 @@ namespace Aliyun.OSS
 
     public class OssObject
     {
-        public string Key { get; }
         public Stream Content { get; }
 
-        public OssObject(string key, Stream content)
+        public OssObject(Stream content)
         {
-            Key = key;
             Content = content;
         }
     }
@@ -97,7 +95,7 @@ namespace Aliyun.OSS
             string path = ObjectPath(bucketName, key);
             if (!File.Exists(path))
                 throw new OssException("NoSuchKey", "The specified key does not exist: " + key, mRoot);
-            return new OssObject(key, File.OpenRead(path));
+            return new OssObject(File.OpenRead(path));
         }
 
         public bool DoesObjectExist(string bucketName, string key)

@@ -47,9 +47,8 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Shader shader;
-        public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; name = source.name; }
+        public Material(Material source) { color = source.color; shader = source.shader; name = source.name; }
         internal Material() : this(Shader.Find("Standard")) { }
     }
 
@@ -64,19 +63,17 @@ namespace UnityEngine
     }
     public class RenderTexture : Texture
     {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture == null ? "" : texture.name };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture == null ? "" : texture.name };
         }
     }
 
@@ -98,9 +95,8 @@ namespace UnityEngine
                 mOwnMaterial = true;
                 return mSharedMaterial;
             }
-            set { sharedMaterial = value; }
         }
-        public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
+        public Material[] materials { get { return new[] { material }; } }
         /// <summary>The box of a unit mesh under this transform.</summary>
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         internal override string describe()
@@ -204,7 +200,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
     }
@@ -246,9 +241,7 @@ namespace UnityEngine
             Vector3 point = transform.TransformPoint(o + d * tNear);
             float distance = Vector3.Distance(origin, point);
             if (distance > maxDistance) return false;
-            Vector3 n = Vector3.zero;
-            n[axis] = d[axis] > 0 ? -1 : 1;
-            hit = new RaycastHit { point = point, distance = distance, collider = this, normal = transform.TransformDirection(n).normalized };
+            hit = new RaycastHit { point = point, distance = distance, collider = this };
             return true;
         }
     }
@@ -277,18 +270,16 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Legacy animation: a clip plays from Play until Stop (or its length, when it has one).</summary>
+    /// <summary>Legacy animation: a clip plays from Play until Stop.</summary>
     public class Animation : Behaviour
     {
         readonly Dictionary<string, float> mPlaying = new Dictionary<string, float>();
-        readonly Dictionary<string, float> mLengths = new Dictionary<string, float>();
         public bool Play(string animation) { mPlaying[animation] = Time.time; return true; }
         public void Stop(string name) { mPlaying.Remove(name); }
         public bool IsPlaying(string name)
         {
-            float start, length;
+            float start;
             if (!mPlaying.TryGetValue(name, out start)) return false;
-            if (mLengths.TryGetValue(name, out length) && Time.time - start >= length) { mPlaying.Remove(name); return false; }
             return true;
         }
     }

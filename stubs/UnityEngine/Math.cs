@@ -50,7 +50,6 @@ namespace UnityEngine
         public float this[int i]
         {
             get { switch (i) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
-            set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
         }
 
         public float sqrMagnitude => x * x + y * y + z * z;
@@ -442,6 +441,6 @@ namespace UnityEngine
         Vector3 mExtents;
         public Bounds(Vector3 center, Vector3 size) { mExtents = size * 0.5f; }
 
-        public Vector3 size { get => mExtents * 2; set => mExtents = value * 0.5f; }
+        public Vector3 size { get => mExtents * 2; }
     }
 }

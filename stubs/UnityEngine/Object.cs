@@ -299,7 +299,7 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; } = true;
+        public bool isDone { get; } = true;
     }
 
     // a running coroutine: a stack of nested enumerators and what the top one waits for

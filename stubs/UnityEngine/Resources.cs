@@ -14,8 +14,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
-        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+        public TextAsset(string text) { this.text = text; }
     }
 
     public static class Resources
@@ -313,10 +312,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     /// <summary>Requests for local files (a path or a file:// address); nothing reaches the network.</summary>
     public class UnityWebRequest : IDisposable
@@ -324,8 +320,7 @@ namespace UnityEngine.Networking
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public bool isHttpError { get; private set; }
-        public bool isDone { get; private set; }
+        public bool isHttpError { get; }
         internal AssetBundle mBundle;
 
         public static UnityWebRequest GetAssetBundle(string uri) { return new UnityWebRequest { url = uri }; }
@@ -339,8 +334,7 @@ namespace UnityEngine.Networking
                 mBundle = AssetBundle.LoadFromFile(path);
                 if (mBundle == null) error = "Failed to decompress data for the AssetBundle";
             }
-            isDone = true;
-            return new UnityWebRequestAsyncOperation { webRequest = this };
+            return new UnityWebRequestAsyncOperation();
         }
         public void Dispose() { }
     }

@@ -80,15 +80,10 @@ namespace UnityEngine
         public static void LogErrorFormat(string format, params object[] args) { log(LogType.Error, string.Format(format, args)); }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -104,15 +99,10 @@ namespace UnityEngine
             Touch[] next = new Touch[positions.Length];
             for (int i = 0; i < positions.Length; i++)
             {
-                bool had = i < sTouches.Length;
-                Vector2 delta = had ? positions[i] - sTouches[i].position : Vector2.zero;
                 next[i] = new Touch
                 {
                     fingerId = i,
                     position = positions[i],
-                    deltaPosition = delta,
-                    phase = !had ? TouchPhase.Began : (delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved),
-                    tapCount = 1,
                 };
             }
             sTouches = next;

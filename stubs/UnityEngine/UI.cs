@@ -26,7 +26,7 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static EventSystem sCurrent;
-        public static EventSystem current { get { return sCurrent; } set { sCurrent = value; } }
+        public static EventSystem current { get { return sCurrent; } }
         void Awake() { if (sCurrent == null) sCurrent = this; }
         void OnDestroy() { if (sCurrent == this) sCurrent = null; }
 
