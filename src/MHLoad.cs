@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -27,11 +26,7 @@ public class MHLoad
 
     public UnityEngine.Object load(string _name, bool _ifDown)
     {
-        if (_ifDown)
-        {
-            return loadBundle(_name, null);
-        }
-        return Resources.Load(_name);
+        return load(_name, typeof(UnityEngine.Object), _ifDown);
     }
 
     public UnityEngine.Object load(string _name, Type _type, bool _ifDown)
@@ -45,16 +40,11 @@ public class MHLoad
 
     /// <summary>
     /// 本地包 mNATIVE_PATH + name + ".unity3d" 只有一个预制体，其资源名是预制体根物体的名字（与带版本的文件名不同），
-    /// 所以取包里第一个（指定类型的）资源。文件不存在时返回 null。
+    /// 所以取包里第一个指定类型的资源。文件不存在时返回 null。
     /// </summary>
     private UnityEngine.Object loadBundle(string _name, Type _type)
     {
         string _path = MHConstant.mNATIVE_PATH + _name + ".unity3d";
-        if (!File.Exists(_path))
-        {
-            MHDebug.LogError("本地资源包不存在：" + _path);
-            return null;
-        }
         AssetBundle _bundle = AssetBundle.LoadFromFile(_path);
         if (_bundle == null)
         {
@@ -64,7 +54,7 @@ public class MHLoad
         UnityEngine.Object _asset = null;
         foreach (UnityEngine.Object _item in _bundle.LoadAllAssets())
         {
-            if (_type == null || _type.IsInstanceOfType(_item))
+            if (_type.IsInstanceOfType(_item))
             {
                 _asset = _item;
                 break;

@@ -141,12 +141,7 @@ namespace UnityEngine
         {
             if (c is Transform) { destroyNow(); return; }
             if (!mComponents.Remove(c)) return;
-            if (c is MonoBehaviour mb && mb.mAwoken && activeInHierarchy)
-            {
-                if (mb.enabled) StandInPlayer.sendMessage(mb, "OnDisable");
-                StandInPlayer.sendMessage(mb, "OnDestroy");
-            }
-            if (c is MonoBehaviour m) m.StopAllCoroutines();
+            if (activeInHierarchy && c is MonoBehaviour mb) StandInPlayer.retire(mb, true);
             c.mDestroyed = true;
         }
 
@@ -181,7 +176,7 @@ namespace UnityEngine
         {
             bool found = false;
             foreach (Component c in mComponents.ToArray())
-                if (c is MonoBehaviour mb && !mb.mDestroyed) found |= StandInPlayer.sendMessage(mb, methodName, value, true);
+                if (c is MonoBehaviour mb && !mb.mDestroyed) found |= StandInPlayer.sendMessage(mb, methodName, value);
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -207,15 +202,7 @@ namespace UnityEngine
             foreach (Transform child in transform.mChildren.ToArray()) child.gameObject.destroyNow();
             foreach (Component c in mComponents.ToArray())
             {
-                if (c is MonoBehaviour mb)
-                {
-                    if (mb.mAwoken && wasActive)
-                    {
-                        if (mb.enabled) StandInPlayer.sendMessage(mb, "OnDisable");
-                        StandInPlayer.sendMessage(mb, "OnDestroy");
-                    }
-                    mb.StopAllCoroutines();
-                }
+                if (wasActive && c is MonoBehaviour mb) StandInPlayer.retire(mb, true);
                 c.mDestroyed = true;
             }
             if (transform.mParent != null) transform.mParent.mChildren.Remove(transform);

@@ -30,7 +30,6 @@ namespace UnityEngine
             if (!sLoaded.TryGetValue(path, out asset))
             {
                 if (File.Exists(file + ".prefab")) asset = PrefabForm.read(file + ".prefab");
-                else if (File.Exists(file + ".png")) asset = Png.texture(file + ".png");
                 else
                     foreach (string ext in new[] { ".txt", ".json", ".bytes" })
                         if (File.Exists(file + ext)) { asset = new TextAsset(File.ReadAllText(file + ext)); break; }
@@ -41,17 +40,6 @@ namespace UnityEngine
             return PrefabForm.asType(asset, type);
         }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-    }
-
-    // PNG placeholders: the size is read from the header
-    static class Png
-    {
-        public static Texture2D texture(string file)
-        {
-            byte[] b = File.ReadAllBytes(file);
-            Func<int, int> be = i => (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
-            return new Texture2D(be(16), be(20));
-        }
     }
 
     public class AssetBundleRequest : AsyncOperation
@@ -87,8 +75,6 @@ namespace UnityEngine
         {
             if (type.IsInstanceOfType(asset)) return asset;
             if (asset is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
-            if (asset is Texture2D tex && type == typeof(Sprite))
-                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             return null;
         }
 

@@ -47,7 +47,7 @@ namespace UnityEngine
                 if (!mb.mStarted && alive(mb)) { mb.mStarted = true; sendMessage(mb, "Start"); }
             foreach (MonoBehaviour mb in live) if (alive(mb)) sendMessage(mb, "FixedUpdate");
             foreach (MonoBehaviour mb in live) if (alive(mb)) sendMessage(mb, "Update");
-            foreach (MonoBehaviour mb in liveBehaviours(true))
+            foreach (MonoBehaviour mb in live)
                 foreach (Coroutine co in mb.mCoroutines.ToArray())
                     if (!co.mDone && co.ready()) co.step();
             foreach (MonoBehaviour mb in live) if (alive(mb)) sendMessage(mb, "LateUpdate");
@@ -65,17 +65,18 @@ namespace UnityEngine
         /// <summary>Application quit: OnApplicationQuit on every live behaviour.</summary>
         public static void Quit()
         {
-            foreach (MonoBehaviour mb in liveBehaviours(true)) sendMessage(mb, "OnApplicationQuit");
+            foreach (MonoBehaviour mb in liveBehaviours()) sendMessage(mb, "OnApplicationQuit");
         }
 
         static bool alive(MonoBehaviour mb) { return !mb.mDestroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
 
-        static List<MonoBehaviour> liveBehaviours(bool includeDisabled = false)
+        // awake behaviours on active objects, enabled or not (coroutines go on while disabled)
+        static List<MonoBehaviour> liveBehaviours()
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             foreach (GameObject go in allObjects(false))
                 foreach (Component c in go.mComponents)
-                    if (c is MonoBehaviour mb && mb.mAwoken && (includeDisabled || mb.enabled)) list.Add(mb);
+                    if (c is MonoBehaviour mb && mb.mAwoken) list.Add(mb);
             return list;
         }
 
@@ -115,19 +116,25 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects)
                 foreach (Component c in go.mComponents.ToArray())
-                    if (c is MonoBehaviour mb && mb.mAwoken)
-                    {
-                        if (mb.enabled) sendMessage(mb, "OnDisable");
-                        mb.StopAllCoroutines();
-                    }
+                    if (c is MonoBehaviour mb) retire(mb, false);
+        }
+        // a behaviour leaving the live scene: OnDisable (and OnDestroy when it goes) if awake; its coroutines stop
+        internal static void retire(MonoBehaviour mb, bool destroyed)
+        {
+            if (mb.mAwoken)
+            {
+                if (mb.enabled) sendMessage(mb, "OnDisable");
+                if (destroyed) sendMessage(mb, "OnDestroy");
+            }
+            mb.StopAllCoroutines();
         }
 
         internal static void queueDestroy(Object o) { if (!sPendingDestroy.Contains(o)) sPendingDestroy.Add(o); }
 
         /// <summary>Calls a message (any visibility) by name; returns whether the behaviour has it.</summary>
-        internal static bool sendMessage(MonoBehaviour mb, string name, object value = null, bool withValue = false)
+        internal static bool sendMessage(MonoBehaviour mb, string name, object value = null)
         {
-            MethodInfo m = find(mb.GetType(), name, withValue && value != null);
+            MethodInfo m = find(mb.GetType(), name, value != null);
             if (m == null) return false;
             object[] args = null;
             ParameterInfo[] ps = m.GetParameters();
