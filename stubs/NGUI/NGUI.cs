@@ -2,17 +2,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Base of the tweens: runs from 0 to 1 over duration, eased by method, then tells eventReceiver.</summary>
+/// <summary>Base of the tweens: runs from 0 to 1 over duration (linearly), then tells eventReceiver.</summary>
 public abstract class UITweener : MonoBehaviour
 {
     public enum Method
     {
-        Linear,
-        EaseIn,
-        EaseOut,
-        EaseInOut,
-        BounceIn,
-        BounceOut
+        Linear
     }
 
     public Method method = Method.Linear;
@@ -45,7 +40,7 @@ public abstract class UITweener : MonoBehaviour
         float t = duration > 0f ? Mathf.Clamp01(mTime / duration) : 1f;
         if (t < 1f)
         {
-            OnUpdate(Ease(t), false);
+            OnUpdate(t, false);
             return;
         }
         OnUpdate(1f, true);
@@ -53,30 +48,6 @@ public abstract class UITweener : MonoBehaviour
         enabled = false;
         if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
             eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
-    }
-
-    private float Ease(float t)
-    {
-        switch (method)
-        {
-            case Method.EaseIn: return t * t;
-            case Method.EaseOut: return 1f - (1f - t) * (1f - t);
-            case Method.EaseInOut: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case Method.BounceIn: return 1f - Bounce(1f - t);
-            case Method.BounceOut: return Bounce(t);
-            default: return t;
-        }
-    }
-
-    // Falls to 1 and bounces three times, each lower.
-    private static float Bounce(float t)
-    {
-        const float k = 7.5625f;
-        if (t < 1f / 2.75f) return k * t * t;
-        if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return k * t * t + 0.75f; }
-        if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return k * t * t + 0.9375f; }
-        t -= 2.625f / 2.75f;
-        return k * t * t + 0.984375f;
     }
 }
 

@@ -1,5 +1,4 @@
 // Stand-in for PathologicalGames PoolManager: named spawn pools that reuse instances of prefabs.
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -107,9 +106,6 @@ namespace PathologicalGames
             prefabPool.spawned.Remove(instance);
             prefabPool.despawned.Add(instance);
             instance.gameObject.SetActive(false);
-
-            if (prefabPool.cullDespawned && prefabPool.despawned.Count > prefabPool.cullAbove)
-                StartCoroutine(Cull(prefabPool));
         }
 
         public void DespawnAll()
@@ -127,18 +123,6 @@ namespace PathologicalGames
             go.name = prefabPool.prefab.name;
             go.transform.SetParent(group, false);
             return go.transform;
-        }
-
-        // After cullDelay seconds, destroys despawned instances beyond cullAbove.
-        private IEnumerator Cull(PrefabPool prefabPool)
-        {
-            yield return new WaitForSeconds(prefabPool.cullDelay);
-            while (prefabPool.cullDespawned && prefabPool.despawned.Count > prefabPool.cullAbove)
-            {
-                Transform inst = prefabPool.despawned[0];
-                prefabPool.despawned.RemoveAt(0);
-                Object.Destroy(inst.gameObject);
-            }
         }
 
         private void OnDestroy()

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static string F(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
         public static string V(Vector3 v) { return "(" + F(v.x) + ", " + F(v.y) + ", " + F(v.z) + ")"; }
         public static string V(Vector2 v) { return "(" + F(v.x) + ", " + F(v.y) + ")"; }
+        public static string Size(Vector2 s) { return F(s.x) + "x" + F(s.y); }
         public static string C(Color c)
         {
             if (c == Color.red) return "red";
@@ -273,15 +274,10 @@ namespace UnityEngine
     /// <summary>Legacy animation: a clip plays from Play until Stop.</summary>
     public class Animation : Behaviour
     {
-        readonly Dictionary<string, float> mPlaying = new Dictionary<string, float>();
-        public bool Play(string animation) { mPlaying[animation] = Time.time; return true; }
+        readonly HashSet<string> mPlaying = new HashSet<string>();
+        public bool Play(string animation) { mPlaying.Add(animation); return true; }
         public void Stop(string name) { mPlaying.Remove(name); }
-        public bool IsPlaying(string name)
-        {
-            float start;
-            if (!mPlaying.TryGetValue(name, out start)) return false;
-            return true;
-        }
+        public bool IsPlaying(string name) { return mPlaying.Contains(name); }
     }
 
     public struct AnimatorStateInfo

@@ -151,13 +151,8 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
-    {
-        public void Dispose() { }
-    }
-
     /// <summary>Stands in for the Java class of the Android app: each static call is a notice to the app.</summary>
-    public class AndroidJavaClass : AndroidJavaObject
+    public class AndroidJavaClass
     {
         /// <summary>"Class.method" (plus arguments) of every call, in order.</summary>
         public static readonly List<string> StandInCalls = new List<string>();

@@ -40,7 +40,7 @@ namespace UnityEngine
             }
             // a bare UI rect (a frame or container) shows its size, which graphics show themselves
             if (parts.Count == 0 && t is RectTransform r && r.sizeDelta != Vector2.zero)
-                parts.Add("size " + Fmt.F(r.sizeDelta.x) + "x" + Fmt.F(r.sizeDelta.y));
+                parts.Add("size " + Fmt.Size(r.sizeDelta));
             if (scripts.Count > 0) sb.Append(" {").Append(string.Join(", ", scripts.ToArray())).Append('}');
             if (parts.Count > 0) sb.Append(" | ").Append(string.Join(" | ", parts.ToArray()));
             sb.Append('\n');

@@ -122,7 +122,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         Vector2 mSizeDelta = new Vector2(100, 100);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -131,7 +130,7 @@ namespace UnityEngine
         }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get { return mSizeDelta; } set { mSizeDelta = value; } }
-        public Rect rect { get { return new Rect(-mSizeDelta.x * pivot.x, -mSizeDelta.y * pivot.y, mSizeDelta.x, mSizeDelta.y); } }
+        public Rect rect { get { return new Rect(-mSizeDelta.x / 2, -mSizeDelta.y / 2, mSizeDelta.x, mSizeDelta.y); } }
     }
 
     public static class RectTransformUtility

@@ -1,7 +1,5 @@
 // Stand-in for Unity's UI (Canvas, CanvasGroup, UnityEngine.UI graphics) and EventSystems (pointer over
 // UI, EventTrigger handlers). UI units are screen pixels around the screen centre (see RectTransform).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Canvas : Behaviour
@@ -70,7 +68,7 @@ namespace UnityEngine.UI
         internal string size()
         {
             RectTransform r = rectTransform;
-            return r == null ? "" : " " + Fmt.F(r.sizeDelta.x) + "x" + Fmt.F(r.sizeDelta.y);
+            return r == null ? "" : " " + Fmt.Size(r.sizeDelta);
         }
     }
 
