@@ -76,11 +76,12 @@ public class MainUI : MHGameObject
 
     private void Start()
     {
-        // The debug UI is closed unless the config sets IsDebug. closeDebugUI does nothing until
+        // The debug UI is shown when the config sets IsDebug, else closed. closeDebugUI does nothing until
         // showDebugUI has created it.
         DataInfo.ConfigNode configNode = new DataInfo.ConfigNode(DataControl.getInstance.mJSON_CONFIG);
         if (configNode.IsDebug)
         {
+            showDebugUI();
             return;
         }
         closeDebugUI();

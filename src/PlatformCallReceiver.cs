@@ -198,10 +198,9 @@ public class PlatformCallReceiver : MHGameObject
     /// 相对移动位置
     /// </summary>
     /// <param name="_offset"></param>
-    public void setVehicleUIHeight(float _offset)
+    public void setVehicleUIHeight(string _offset)
     {
-        // The only entry here that takes a float rather than a string.
-        RobotTrainerControl.getInstance.setVehicleUIHeight(_offset);
+        RobotTrainerControl.getInstance.setVehicleUIHeight(float.Parse(_offset));
     }
     //新增FPS值
     public void resetFPS(string _fps)

@@ -138,7 +138,7 @@ namespace UnityEngine
             if (m == null) return false;
             object[] args = null;
             ParameterInfo[] ps = m.GetParameters();
-            if (ps.Length == 1) args = new[] { convert(value, ps[0].ParameterType) };
+            if (ps.Length == 1) args = new[] { value };
             call(() => m.Invoke(mb, args));
             return true;
         }
@@ -150,15 +150,6 @@ namespace UnityEngine
             object result = null;
             call(() => result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : args));
             return result;
-        }
-
-        // a string sent by the host becomes the number or flag the method takes, as the app's bridge does
-        static object convert(object value, Type type)
-        {
-            if (value == null || type.IsInstanceOfType(value)) return value;
-            if (value is string s && (type.IsPrimitive || type.IsEnum))
-                return type.IsEnum ? Enum.Parse(type, s) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
-            return Convert.ChangeType(value, type);
         }
 
         static MethodInfo find(Type type, string name, bool oneArg)
