@@ -243,7 +243,7 @@ public class ABResourceControl
                 if (mLocalRecords.ContainsKey(abName))
                 {
                     // The old cache name is built from the record held before the update.
-                    string oldFileName = string.Format("{0}_{1}.{2}", mLocalRecords[abName].ABName, mLocalRecords[abName].ABVersion, "unity3d");
+                    string oldFileName = mLocalRecords[abName].ABName.Replace(".unity3d", string.Format("_{0}.unity3d", mLocalRecords[abName].ABVersion));
                     string oldFilePathNative = MHConstant.mNATIVE_PATH + oldFileName;
 
                     // 如果存在缓存文件

@@ -8,6 +8,7 @@ using Xunit;
 public class LoadingTests
 {
     const string Completed = "AndroidCallUnity.loadEnvironmentCompleted", Fail = "AndroidCallUnity.loadEnvironmentFail";
+    const string Server = "oss/duolunstorage/driveLine/robotVehicle/Android";
 
     /// <summary>A fresh folder holding a copy of the sample server (stubs/oss).</summary>
     public static string CopyOfServer(string name)
@@ -42,7 +43,7 @@ public class LoadingTests
     [Fact]
     public void FirstStartDownloadsAndLoadsTheSiteSecondStartLoadsFromTheCache()
     {
-        string dir = CopyOfServer("start"), server = Path.Combine(dir, "oss/duolunstorage/driveLine/robotVehicle/Android");
+        string dir = CopyOfServer("start"), server = Path.Combine(dir, Server);
         string[] runs = Run(dir, "setEnvironment SITE_1\nwait 0.2\nshow\nsetEnvironment site_1\nwait 0.2\nsetEnvironment site_2\nwait 0.2\nshow\n")
             .Split(new[] { "\n" + Completed }, StringSplitOptions.None);
         Assert.Equal(3, runs.Length);
@@ -62,6 +63,26 @@ public class LoadingTests
         runs = Run(dir, "setEnvironment site_2\nwait 0.2\nshow\n").Split(new[] { "\n" + Completed }, StringSplitOptions.None);
         Assert.Equal(2, runs.Length);
         Assert.Matches(@"\n    vehicle_3 \{MainVehicle(.|\n)*\n    site_2 \{", runs[1]);
+    }
+
+    [Fact]
+    public void AVersionBumpReplacesTheCachedFileOfTheBumpedBundle()
+    {
+        string dir = CopyOfServer("bump"), server = Path.Combine(dir, Server), data = Path.Combine(dir, "data");
+        Run(dir, "setEnvironment site_2\nwait 0.2\n");
+        Assert.True(File.Exists(Path.Combine(data, "site_2_1.unity3d")));
+
+        // version 2 on the server: site_2's record is at ABVersion 2
+        string version = Path.Combine(dir, "version.txt"), records = Path.Combine(dir, "json_record_hash_2.txt");
+        File.WriteAllText(version, "{\"Version\": 2}");
+        File.WriteAllText(records, File.ReadAllText(Path.Combine(App.Sample, "json_record_hash_1.txt"))
+            .Replace("\"Version\": 1", "\"Version\": 2").Replace("site_2.unity3d\", \"ABVersion\": 1", "site_2.unity3d\", \"ABVersion\": 2"));
+        DLABTool.CompressFileLZMA(version, Path.Combine(server, "version.zip"));
+        DLABTool.CompressFileLZMA(records, Path.Combine(server, "json_record_hash_2.zip"));
+        DLABTool.CompressFileLZMA(Path.Combine(App.Sample, "site_2.prefab"), Path.Combine(server, "abs/site_2_2.zip"));
+        Assert.Contains(Completed, Run(dir, "setEnvironment site_2\nwait 0.2\n"));
+        Assert.False(File.Exists(Path.Combine(data, "site_2_1.unity3d")));
+        Assert.True(File.Exists(Path.Combine(data, "site_2_2.unity3d")));
     }
 
     [Fact]
