@@ -17,7 +17,6 @@ static class Program
         Application.persistentDataPath = Path.GetFullPath(option(args, "--data") ?? Path.Combine(repo, "work", "data"));
         Directory.CreateDirectory(Application.persistentDataPath);
         MHConstant.mEND_POINT = Path.GetFullPath(option(args, "--oss") ?? Path.Combine(repo, "stubs", "oss"));
-        if (args.Contains("-v")) Debug.StandInLogged += (type, message) => Console.Error.WriteLine("[" + type + "] " + message);
         AndroidJavaClass.StandInCalled += call => Console.WriteLine(call);
 
         StandInPlayer.Start();

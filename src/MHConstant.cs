@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -12,13 +11,13 @@ public class MHConstant
         get { return Application.persistentDataPath + "/"; }
     }
 
-    //OSS 终端：本机上的存储根目录，取环境变量 RT_OSS_END_POINT，否则为数据目录下的 oss
+    //OSS 终端：本机上的存储根目录（宿主程序与测试设置），默认为数据目录下的 oss
     public static string mEND_POINT;
 
     //在第一次使用时才初始化（此时数据目录已设置好）
     static MHConstant()
     {
-        mEND_POINT = Environment.GetEnvironmentVariable("RT_OSS_END_POINT") ?? Application.persistentDataPath + "/oss";
+        mEND_POINT = Application.persistentDataPath + "/oss";
     }
 
     //没有真实的密钥

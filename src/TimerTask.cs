@@ -6,15 +6,15 @@ public class TimerTask
     public delegate void TimerCallback(object[] _args);
 
     //任务所属对象
-    internal object mOwner;
-    internal TimerCallback mCallback;
+    public object mOwner;
+    public TimerCallback mCallback;
     //间隔秒数
-    internal float mSeconds;
+    public float mSeconds;
     //剩余次数
-    internal int mCount;
-    internal object[] mArgs;
+    public int mCount;
+    public object[] mArgs;
     //下次执行的时间（Time.time）
-    internal float mNextTime;
+    public float mNextTime;
 
     public TimerTask(object _owner, TimerCallback _callback, float _seconds, int _count, object[] _args)
     {

@@ -3,20 +3,11 @@
 using System;
 using System.IO;
 using Aliyun.OSS.Common;
-using Aliyun.OSS.Util;
 
 namespace Aliyun.OSS.Util
 {
-    public static class OssUtils
-    {
-        /// <summary>The storage root folder an endpoint names: a plain path or a file:// URI.</summary>
-        public static string StorageRoot(string endpoint)
-        {
-            if (endpoint.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
-                return new Uri(endpoint).LocalPath;
-            return endpoint;
-        }
-    }
+    // the namespace a script imports (nothing in it is used)
+    public static class OssUtils { }
 }
 
 namespace Aliyun.OSS.Common
@@ -68,7 +59,7 @@ namespace Aliyun.OSS
 
         public OssClient(string endpoint, string accessKeyId, string accessKeySecret)
         {
-            mRoot = OssUtils.StorageRoot(endpoint);
+            mRoot = endpoint;
         }
 
         public bool DoesBucketExist(string bucketName)

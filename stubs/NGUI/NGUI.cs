@@ -80,8 +80,8 @@ public class UISprite : MonoBehaviour
     /// <summary>While true, setting width/height sizes the BoxCollider to match.</summary>
     public bool autoResizeBoxCollider;
 
-    [SerializeField] private int mWidth = 100;
-    [SerializeField] private int mHeight = 100;
+    private int mWidth = 100;
+    private int mHeight = 100;
 
     public int width
     {

@@ -26,12 +26,6 @@ namespace PathologicalGames
             mPools.Add(poolName, pool);
             return pool;
         }
-
-        internal void Remove(SpawnPool pool)
-        {
-            if (pool.poolName != null && mPools.TryGetValue(pool.poolName, out SpawnPool known) && ReferenceEquals(known, pool))
-                mPools.Remove(pool.poolName);
-        }
     }
 
     public class SpawnPool : MonoBehaviour
@@ -51,7 +45,7 @@ namespace PathologicalGames
         public void CreatePrefabPool(PrefabPool prefabPool)
         {
             mPrefabPools.Add(prefabPool);
-            for (int i = prefabPool.Count; i < prefabPool.preloadAmount; i++)
+            for (int i = 0; i < prefabPool.preloadAmount; i++)
             {
                 Transform inst = NewInstance(prefabPool);
                 inst.gameObject.SetActive(false);
@@ -60,8 +54,8 @@ namespace PathologicalGames
         }
 
         /// <summary>
-        /// An active instance of the prefab named prefabName under group: a despawned one, else a new one
-        /// while under the limit, else (limitFIFO) the oldest spawned one; null when none can be had.
+        /// An active instance of the prefab named prefabName under group: a despawned one, else (the pool
+        /// is preloaded to its limit, first in first out) the oldest spawned one.
         /// </summary>
         public Transform Spawn(string prefabName)
         {
@@ -75,24 +69,14 @@ namespace PathologicalGames
                 inst = prefabPool.despawned[0];
                 prefabPool.despawned.RemoveAt(0);
             }
-            else if (!prefabPool.limitInstances || prefabPool.Count < prefabPool.limitAmount)
-            {
-                inst = NewInstance(prefabPool);
-            }
-            else if (prefabPool.limitFIFO && prefabPool.spawned.Count > 0)
+            else
             {
                 inst = prefabPool.spawned[0];
                 prefabPool.spawned.RemoveAt(0);
                 inst.gameObject.SetActive(false);
             }
-            else
-            {
-                return null;
-            }
 
             prefabPool.spawned.Add(inst);
-            if (inst.parent != group)
-                inst.SetParent(group, false);
             inst.gameObject.SetActive(true);
             return inst;
         }
@@ -124,11 +108,6 @@ namespace PathologicalGames
             go.transform.SetParent(group, false);
             return go.transform;
         }
-
-        private void OnDestroy()
-        {
-            PoolManager.Pools.Remove(this);
-        }
     }
 
     public class PrefabPool
@@ -157,11 +136,6 @@ namespace PathologicalGames
         {
             spawned = new List<Transform>();
             despawned = new List<Transform>();
-        }
-
-        internal int Count
-        {
-            get { return spawned.Count + despawned.Count; }
         }
     }
 }

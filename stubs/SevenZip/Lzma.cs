@@ -26,17 +26,15 @@ namespace SevenZip.Compression.LZMA
             }
         }
 
-        /// <summary>Packs inSize bytes (all that is left when negative) from inStream's position into outStream.</summary>
+        /// <summary>Packs inSize bytes from inStream's position into outStream.</summary>
         public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress)
         {
-            long startOut = outStream.CanSeek ? outStream.Position : 0;
             long done = 0;
             LzmaStream lzma = new LzmaStream(mProperties, false, outStream);
             byte[] buffer = new byte[81920];
-            while (inSize < 0 || done < inSize)
+            while (done < inSize)
             {
-                int want = inSize < 0 ? buffer.Length : (int)System.Math.Min(buffer.Length, inSize - done);
-                int read = inStream.Read(buffer, 0, want);
+                int read = inStream.Read(buffer, 0, (int)System.Math.Min(buffer.Length, inSize - done));
                 if (read == 0)
                     break;
                 lzma.Write(buffer, 0, read);
@@ -44,7 +42,6 @@ namespace SevenZip.Compression.LZMA
             }
             // Disposing flushes the last bytes; it does not close outStream.
             lzma.Dispose();
-            progress?.SetProgress(done, outStream.CanSeek ? outStream.Position - startOut : -1);
         }
     }
 
@@ -58,9 +55,8 @@ namespace SevenZip.Compression.LZMA
         }
 
         /// <summary>
-        /// Unpacks from inStream's current position into outStream until outSize bytes are written
-        /// (to the end of the data when negative). inSize is not trusted: the packed data is what is
-        /// left of inStream.
+        /// Unpacks from inStream's current position into outStream until outSize bytes are written.
+        /// inSize is not trusted: the packed data is what is left of inStream.
         /// </summary>
         public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress)
         {
@@ -69,20 +65,14 @@ namespace SevenZip.Compression.LZMA
             LzmaStream lzma = new LzmaStream(mProperties, inStream, packed, outSize);
             byte[] buffer = new byte[81920];
             long done = 0;
-            while (outSize < 0 || done < outSize)
+            while (done < outSize)
             {
-                int want = outSize < 0 ? buffer.Length : (int)System.Math.Min(buffer.Length, outSize - done);
-                int read = lzma.Read(buffer, 0, want);
+                int read = lzma.Read(buffer, 0, (int)System.Math.Min(buffer.Length, outSize - done));
                 if (read == 0)
-                {
-                    if (outSize < 0)
-                        break;
                     throw new InvalidDataException("LZMA data ends after " + done + " of " + outSize + " bytes");
-                }
                 outStream.Write(buffer, 0, read);
                 done += read;
             }
-            progress?.SetProgress(packed, done);
         }
     }
 }

@@ -164,10 +164,7 @@ namespace UnityEngine
         {
             get
             {
-                if (mHasProjection) return mProjection;
-                if (orthographic)
-                    return Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
-                return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
+                return mHasProjection ? mProjection : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
             }
             set { mProjection = value; mHasProjection = true; }
         }
@@ -192,9 +189,7 @@ namespace UnityEngine
         internal override string describe()
         {
             if (!enabled) return "Camera off";
-            string to = targetTexture != null ? "-> texture " + targetTexture.width + "x" + targetTexture.height
-                : (rect == new Rect(0, 0, 1, 1) ? "full screen" : "rect " + rect);
-            return "Camera on " + to;
+            return "Camera on " + (targetTexture != null ? "-> texture " + targetTexture.width + "x" + targetTexture.height : "full screen");
         }
     }
 

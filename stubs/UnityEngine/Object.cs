@@ -30,7 +30,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !isNull(o); }
         public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && isNull(this)); }
         public override int GetHashCode() { return mId; }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         // an asset copy (Material, Sprite, ...) made by Instantiate or by Renderer.material
         internal virtual Object cloneAsset()
@@ -40,8 +39,7 @@ namespace UnityEngine
             return o;
         }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float delay)
+        public static void Destroy(Object obj)
         {
             if (obj) StandInPlayer.queueDestroy(obj);
         }
@@ -54,21 +52,15 @@ namespace UnityEngine
         }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Instantiate(original, null); }
-        public static Object Instantiate(Object original, Transform parent)
+        public static Object Instantiate(Object original)
         {
-            if (original is GameObject go) return Clone.instantiate(go, parent);
-            if (original is Component c)
-            {
-                GameObject copy = Clone.instantiate(c.gameObject, parent);
-                return copy.GetComponents<Component>()[Array.IndexOf(c.gameObject.GetComponents<Component>(), c)];
-            }
+            if (original is GameObject go) return Clone.instantiate(go);
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             Object o = original.cloneAsset();
             o.name = original.name + "(Clone)";
             return o;
         }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
     }
 
     public sealed class GameObject : Object
@@ -77,7 +69,6 @@ namespace UnityEngine
         internal bool mActiveSelf = true;
         internal bool mIsAsset;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -141,7 +132,7 @@ namespace UnityEngine
         {
             if (c is Transform) { destroyNow(); return; }
             if (!mComponents.Remove(c)) return;
-            if (activeInHierarchy && c is MonoBehaviour mb) StandInPlayer.retire(mb, true);
+            if (c is MonoBehaviour mb) mb.StopAllCoroutines();
             c.mDestroyed = true;
         }
 
@@ -198,11 +189,10 @@ namespace UnityEngine
         internal void destroyNow()
         {
             if (mDestroyed) return;
-            bool wasActive = activeInHierarchy;
             foreach (Transform child in transform.mChildren.ToArray()) child.gameObject.destroyNow();
             foreach (Component c in mComponents.ToArray())
             {
-                if (wasActive && c is MonoBehaviour mb) StandInPlayer.retire(mb, true);
+                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
                 c.mDestroyed = true;
             }
             if (transform.mParent != null) transform.mParent.mChildren.Remove(transform);
@@ -227,18 +217,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool mEnabled = true;
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set
-            {
-                if (mEnabled == value) return;
-                mEnabled = value;
-                if (this is MonoBehaviour mb && mb.mAwoken && gameObject.activeInHierarchy)
-                    StandInPlayer.sendMessage(mb, value ? "OnEnable" : "OnDisable");
-            }
-        }
+        public bool enabled { get; set; } = true;
     }
 
     public class MonoBehaviour : Behaviour
@@ -284,26 +263,22 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { mSeconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; } = true;
-    }
+    // what a coroutine yields when it waits for one frame (a web request here completes at once)
+    public class AsyncOperation : YieldInstruction { }
 
-    // a running coroutine: a stack of nested enumerators and what the top one waits for
+    // a running coroutine and the time its last WaitForSeconds waits for (anything else waits one frame)
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour mOwner;
         internal readonly string mMethodName;
-        readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
+        readonly IEnumerator mRoutine;
         double mWaitUntil = double.MinValue;
-        object mWaitFor;
         int mWaitFrame = -1;
         internal bool mDone;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            mOwner = owner; mMethodName = methodName;
-            mStack.Push(routine);
+            mOwner = owner; mMethodName = methodName; mRoutine = routine;
         }
 
         internal void stop()
@@ -314,40 +289,22 @@ namespace UnityEngine
 
         internal bool ready()
         {
-            if (Time.frameCount <= mWaitFrame) return false;
-            if (Time.timeAsDouble + 1e-6 < mWaitUntil) return false;
-            if (mWaitFor is AsyncOperation op && !op.isDone) return false;
-            if (mWaitFor is Coroutine co && !co.mDone) return false;
-            return true;
+            return Time.frameCount > mWaitFrame && Time.timeAsDouble + 1e-6 >= mWaitUntil;
         }
 
         internal void step()
         {
-            while (!mDone)
-            {
-                IEnumerator top = mStack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { StandInPlayer.report(e); stop(); return; }
-                if (mDone) return;
-                if (!more)
-                {
-                    mStack.Pop();
-                    if (mStack.Count == 0) { stop(); return; }
-                    continue;
-                }
-                object y = top.Current;
-                mWaitFor = null; mWaitUntil = double.MinValue; mWaitFrame = Time.frameCount;
-                if (y is IEnumerator nested) { mStack.Push(nested); continue; }
-                if (y is WaitForSeconds ws) mWaitUntil = Time.timeAsDouble + ws.mSeconds;
-                else mWaitFor = y;
-                return;
-            }
+            bool more;
+            try { more = mRoutine.MoveNext(); }
+            catch (Exception e) { StandInPlayer.report(e); stop(); return; }
+            if (mDone) return;
+            if (!more) { stop(); return; }
+            mWaitFrame = Time.frameCount;
+            mWaitUntil = mRoutine.Current is WaitForSeconds ws ? Time.timeAsDouble + ws.mSeconds : double.MinValue;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute

@@ -2,7 +2,6 @@
 // bundles (.unity3d files holding one prefab), UnityWebRequest for local bundles, and the prefab form
 // (JSON, see README) that prefabs and bundles are written in.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -21,7 +20,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> sLoaded = new Dictionary<string, Object>();
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
@@ -30,10 +28,8 @@ namespace UnityEngine
             if (!sLoaded.TryGetValue(path, out asset))
             {
                 if (File.Exists(file + ".prefab")) asset = PrefabForm.read(file + ".prefab");
-                else
-                    foreach (string ext in new[] { ".txt", ".json", ".bytes" })
-                        if (File.Exists(file + ext)) { asset = new TextAsset(File.ReadAllText(file + ext)); break; }
-                if (asset == null) return null;
+                else if (File.Exists(file + ".txt")) asset = new TextAsset(File.ReadAllText(file + ".txt"));
+                else return null;
                 asset.name = Path.GetFileName(path);
                 sLoaded[path] = asset;
             }
@@ -65,7 +61,7 @@ namespace UnityEngine
         }
         public Object[] LoadAllAssets() { return new Object[] { mPrefab }; }
         public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = LoadAsset(name) }; }
-        public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) Object.DestroyImmediate(mPrefab); }
+        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     /// <summary>Reads the prefab form into an asset object tree (not in the scene; no messages run).</summary>
@@ -157,11 +153,7 @@ namespace UnityEngine
             if (v.Type == JTokenType.Null) return null;
             if (type == typeof(Vector2)) { float[] n = numbers(v); return new Vector2(n[0], n[1]); }
             if (type == typeof(Vector3)) { float[] n = numbers(v); return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0); }
-            if (type == typeof(Vector4)) { float[] n = numbers(v); return new Vector4(n[0], n[1], n[2], n[3]); }
-            if (type == typeof(Quaternion)) { float[] n = numbers(v); return Quaternion.Euler(n[0], n[1], n[2]); }
             if (type == typeof(Color)) { float[] n = numbers(v); return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1); }
-            if (type == typeof(Rect)) { float[] n = numbers(v); return new Rect(n[0], n[1], n[2], n[3]); }
-            if (type.IsEnum) return Enum.Parse(type, (string)v);
             if (type == typeof(string)) return (string)v;
             if (type.IsPrimitive) return v.ToObject(type);
             if (type.IsArray)
@@ -171,39 +163,25 @@ namespace UnityEngine
                 for (int i = 0; i < a.Count; i++) arr.SetValue(convert(a[i], type.GetElementType(), paths), i);
                 return arr;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (JToken e in (JArray)v) list.Add(convert(e, type.GetGenericArguments()[0], paths));
-                return list;
-            }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go;
                 if (!paths.TryGetValue((string)v, out go)) throw new InvalidDataException("no object at path '" + v + "'");
                 return type == typeof(GameObject) ? (object)go : go.GetComponent(type) ?? throw new InvalidDataException("no " + type.Name + " at '" + v + "'");
             }
-            if (v is JObject o)
-            {
-                object asset;
-                if (type == typeof(Sprite)) asset = Sprite.Create(new Texture2D((int)o["width"], (int)o["height"]), new Rect(0, 0, (int)o["width"], (int)o["height"]), new Vector2(0.5f, 0.5f));
-                else if (type == typeof(Texture) || type == typeof(RenderTexture)) asset = new RenderTexture((int)o["width"], (int)o["height"], 24);
-                else if (type == typeof(Texture2D)) asset = new Texture2D((int)o["width"], (int)o["height"]);
-                else
-                {
-                    asset = Activator.CreateInstance(type, true);
-                    foreach (JProperty p in o.Properties()) setMember(asset, p.Name, p.Value, paths);
-                }
-                return asset;
-            }
-            return v.ToObject(type);
+            JObject o = (JObject)v;
+            if (type == typeof(Sprite)) return Sprite.Create(new Texture2D((int)o["width"], (int)o["height"]), new Rect(0, 0, (int)o["width"], (int)o["height"]), new Vector2(0.5f, 0.5f));
+            if (type == typeof(Texture) || type == typeof(RenderTexture)) return new RenderTexture((int)o["width"], (int)o["height"], 24);
+            object asset = Activator.CreateInstance(type, true);
+            foreach (JProperty p in o.Properties()) setMember(asset, p.Name, p.Value, paths);
+            return asset;
         }
     }
 
     /// <summary>Object.Instantiate of a GameObject tree: serialized fields copied, references into the copy remapped.</summary>
     static class Clone
     {
-        internal static GameObject instantiate(GameObject original, Transform parent)
+        internal static GameObject instantiate(GameObject original)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
@@ -213,14 +191,13 @@ namespace UnityEngine
             copy.mIsAsset = false;
             foreach (GameObject go in map.Values.OfType<GameObject>()) go.mIsAsset = false;
             StandInPlayer.sRoots.Add(copy);
-            if (parent != null) copy.transform.SetParent(parent, false);
             if (copy.activeInHierarchy) StandInPlayer.wake(StandInPlayer.activeSubtree(copy));
             return copy;
         }
 
         static GameObject copyTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            GameObject go = new GameObject(src.name, true) { layer = src.layer, tag = src.tag };
+            GameObject go = new GameObject(src.name, true) { layer = src.layer };
             go.mActiveSelf = src.mActiveSelf;
             map[src] = go;
             foreach (Component c in src.mComponents)
@@ -247,48 +224,28 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (sBookkeeping.Contains(f.Name) || f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (sBookkeeping.Contains(f.Name) || f.IsInitOnly) continue;
                     if (!engine && t.Assembly != typeof(Object).Assembly && !serialized(f)) continue;
-                    f.SetValue(dst, copyValue(f.GetValue(src), map, engine));
+                    f.SetValue(dst, copyValue(f.GetValue(src), map));
                 }
         }
 
-        static bool serialized(FieldInfo f)
-        {
-            if (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) return false;
-            return serializable(f.FieldType);
-        }
+        static bool serialized(FieldInfo f) { return f.IsPublic && serializable(f.FieldType); }
         static bool serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.Namespace == "UnityEngine" && t.IsValueType) return true;
-            if (t.IsArray) return t.GetArrayRank() == 1 && serializable(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return serializable(t.GetGenericArguments()[0]);
-            return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t);
+            return t.IsArray && t.GetArrayRank() == 1 && serializable(t.GetElementType());
         }
 
-        static object copyValue(object v, Dictionary<Object, Object> map, bool engine)
+        static object copyValue(object v, Dictionary<Object, Object> map)
         {
             if (v == null) return null;
             if (v is Object o) { Object m; return map.TryGetValue(o, out m) ? m : o; }
             if (v is Array a)
             {
                 Array n = (Array)a.Clone();
-                for (int i = 0; i < n.Length; i++) n.SetValue(copyValue(a.GetValue(i), map, engine), i);
-                return n;
-            }
-            Type t = v.GetType();
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList n = (IList)Activator.CreateInstance(t);
-                foreach (object e in (IList)v) n.Add(copyValue(e, map, engine));
-                return n;
-            }
-            if (!engine && t.IsClass && t != typeof(string) && t.IsSerializable)
-            {
-                object n = Activator.CreateInstance(t, true);
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (serialized(f)) f.SetValue(n, copyValue(f.GetValue(v), map, engine));
+                for (int i = 0; i < n.Length; i++) n.SetValue(copyValue(a.GetValue(i), map), i);
                 return n;
             }
             return v;
@@ -300,7 +257,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    /// <summary>Requests for local files (a path or a file:// address); nothing reaches the network.</summary>
+    /// <summary>Requests for local files (a path); nothing reaches the network.</summary>
     public class UnityWebRequest : IDisposable
     {
         public string url { get; private set; }
@@ -313,11 +270,10 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
-            if (!File.Exists(path)) { error = "Cannot connect to destination host"; isNetworkError = true; }
+            if (!File.Exists(url)) { error = "Cannot connect to destination host"; isNetworkError = true; }
             else
             {
-                mBundle = AssetBundle.LoadFromFile(path);
+                mBundle = AssetBundle.LoadFromFile(url);
                 if (mBundle == null) error = "Failed to decompress data for the AssetBundle";
             }
             return new UnityWebRequestAsyncOperation();

@@ -63,21 +63,13 @@ namespace UnityEngine
     public interface ILogger { bool logEnabled { get; set; } }
     sealed class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 
-    public enum LogType { Error }
-
     public static class Debug
     {
         public static readonly ILogger unityLogger = new Logger();
-        /// <summary>Each message logged while logging is on (the host prints them when asked).</summary>
-        public static event Action<LogType, string> StandInLogged;
 
-        static void log(LogType type, object message)
-        {
-            if (!unityLogger.logEnabled) return;
-            StandInLogged?.Invoke(type, message == null ? "Null" : message.ToString());
-        }
-        public static void LogError(object message) { log(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { log(LogType.Error, string.Format(format, args)); }
+        // the project turns its log off at start (GameController.Start): nothing is printed
+        public static void LogError(object message) { }
+        public static void LogErrorFormat(string format, params object[] args) { }
     }
 
     public struct Touch

@@ -1,6 +1,5 @@
 // Stand-in for the Unity player loop: starts the project ([RuntimeInitializeOnLoadMethod]), runs
-// frames (Start, FixedUpdate, Update, coroutines, LateUpdate, camera render messages, end-of-frame
-// Destroy) and quits (OnApplicationQuit). The host and the tests drive it.
+// frames (Start, FixedUpdate, Update, coroutines, camera render messages, end-of-frame Destroy) and quits (OnApplicationQuit). The host and the tests drive it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +49,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in live)
                 foreach (Coroutine co in mb.mCoroutines.ToArray())
                     if (!co.mDone && co.ready()) co.step();
-            foreach (MonoBehaviour mb in live) if (alive(mb)) sendMessage(mb, "LateUpdate");
             foreach (GameObject go in allObjects(false))
             {
                 Camera cam = go.GetComponent<Camera>();
@@ -110,23 +108,12 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour mb) || mb.mDestroyed) return;
             if (!mb.mAwoken) { mb.mAwoken = true; sendMessage(mb, "Awake"); }
-            if (mb.enabled && mb.gameObject.activeInHierarchy) sendMessage(mb, "OnEnable");
         }
         internal static void sleep(List<GameObject> objects)
         {
             foreach (GameObject go in objects)
                 foreach (Component c in go.mComponents.ToArray())
-                    if (c is MonoBehaviour mb) retire(mb, false);
-        }
-        // a behaviour leaving the live scene: OnDisable (and OnDestroy when it goes) if awake; its coroutines stop
-        internal static void retire(MonoBehaviour mb, bool destroyed)
-        {
-            if (mb.mAwoken)
-            {
-                if (mb.enabled) sendMessage(mb, "OnDisable");
-                if (destroyed) sendMessage(mb, "OnDestroy");
-            }
-            mb.StopAllCoroutines();
+                    if (c is MonoBehaviour mb) mb.StopAllCoroutines();
         }
 
         internal static void queueDestroy(Object o) { if (!sPendingDestroy.Contains(o)) sPendingDestroy.Add(o); }

@@ -26,7 +26,6 @@ namespace UnityEngine.EventSystems
         static EventSystem sCurrent;
         public static EventSystem current { get { return sCurrent; } }
         void Awake() { if (sCurrent == null) sCurrent = this; }
-        void OnDestroy() { if (sCurrent == this) sCurrent = null; }
 
         /// <summary>Whether the finger with this id is over an active UI graphic that takes touches.</summary>
         public bool IsPointerOverGameObject(int pointerId)
