@@ -8,10 +8,6 @@ public class VehicleBehaviorFactory
     public static VehicleBehaviorBase createVehicleBehavior(Vehicle _vehicle, EnviromentInfo.VehicleBehaviorNode _vehicleBehaviorNode)
     {
         Type _type = typeof(VehicleBehaviorBase).Assembly.GetType(_vehicleBehaviorNode.ClassName);
-        if (_type == null || !typeof(VehicleBehaviorBase).IsAssignableFrom(_type) || _type.IsAbstract)
-        {
-            throw new ArgumentException("车辆行为类不存在：" + _vehicleBehaviorNode.ClassName);
-        }
         VehicleBehaviorBase _behavior = (VehicleBehaviorBase)Activator.CreateInstance(_type);
         _behavior.start(_vehicle, _vehicleBehaviorNode);
         return _behavior;

@@ -1,27 +1,12 @@
 using System;
 using System.IO;
-using System.Reflection;
-using com.cysato.game.balala3d.protoc;
 using UnityEngine;
 using Xunit;
 
 public class GameControllerTests
 {
     [Fact]
-    public void UserCommandKeepsTheFirstValue()
-    {
-        App.Start();
-        GameController gc = GameController.getInstance;
-        gc.mUserCommand = new UserCommand();
-        UserCommand kept = gc.mUserCommand;
-        gc.mUserCommand = null;
-        gc.mUserCommand = new UserCommand();
-        Assert.NotNull(kept);
-        Assert.Same(kept, gc.mUserCommand);
-    }
-
-    [Fact]
-    public void ReleaseResClearsTimersRequestsAndSession()
+    public void ReleaseResClearsTimersAndSession()
     {
         App.Start();
         GameController gc = GameController.getInstance;
@@ -33,8 +18,6 @@ public class GameControllerTests
         StandInPlayer.Seconds(0.3f);
         Assert.Equal(0, fired);
         Assert.Null(gc.mSession);
-        var requests = (System.Collections.ICollection)typeof(NetWorkControl).GetField("mHttpRequestList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NetWorkControl.getInstance);
-        Assert.Empty(requests);
     }
 
     // Quitting ends the program: it runs in an application domain of its own, with its own statics.

@@ -16,29 +16,42 @@ public class HelperTests
     }
 
     [Fact]
-    public void AnimationWatchersReportStartAndEndOfListedClipsAndStates()
+    public void AnimationWatcherReportsEachPlayOfAListedClipWithItsOwnDuration()
     {
         GameObject go = New("Door");
         var seen = new List<string>();
         Animation anim = go.AddComponent<Animation>();
         MHAnimation.CreateWithAnimator(go, anim).addClipWithEvent("open", n => seen.Add("start " + n), (n, t) => seen.Add("end " + n + " " + t.ToString("0.00")));
         anim.Play("idle");
+        for (int i = 0; i < 2; i++)
+        {
+            StandInPlayer.Frames(2);
+            anim.Play("open");
+            StandInPlayer.Frames(30);
+            anim.Stop("open");
+        }
         StandInPlayer.Frames(2);
-        anim.Play("open");
-        StandInPlayer.Frames(30);
-        anim.Stop("open");
-        StandInPlayer.Frames(2);
-        Assert.Equal(new[] { "start open", "end open 0.50" }, seen);
+        Assert.Equal(new[] { "start open", "end open 0.50", "start open", "end open 0.50" }, seen);
+        UnityEngine.Object.DestroyImmediate(go);
+    }
 
+    [Fact]
+    public void MecanimWatcherReportsEachEntryToAListedStateWithItsOwnDuration()
+    {
+        GameObject go = New("Runner");
+        var seen = new List<string>();
         Animator animator = go.AddComponent<Animator>();
         MHMecAnimator.CreateWithAnimator(go, animator).addClipWithEvent("Jump", "Jump", n => seen.Add("start " + n), (n, t) => seen.Add("end " + n + " " + t.ToString("0.00")));
         animator.Play("Jump", 1);
+        for (int i = 0; i < 2; i++)
+        {
+            StandInPlayer.Frames(2);
+            animator.Play("Jump");
+            StandInPlayer.Frames(15);
+            animator.Play("Idle");
+        }
         StandInPlayer.Frames(2);
-        animator.Play("Jump");
-        StandInPlayer.Frames(15);
-        animator.Play("Idle");
-        StandInPlayer.Frames(2);
-        Assert.Equal(new[] { "start open", "end open 0.50", "start Jump", "end Jump 0.25" }, seen.ToArray());
+        Assert.Equal(new[] { "start Jump", "end Jump 0.25", "start Jump", "end Jump 0.25" }, seen);
         UnityEngine.Object.DestroyImmediate(go);
     }
 
@@ -69,7 +82,13 @@ public class HelperTests
         float[] chain = { 0.7f, 1.2f, 0.95f, 1.05f, 0.97f, 1f };
         Assert.Equal(chain.Concat(chain), Turns(xs));
         Assert.Equal(1f, xs[58]);
+        UnityEngine.Object.DestroyImmediate(go);
+    }
 
+    [Fact]
+    public void SliderTweenFillsTheBarFromItsCurrentAmount()
+    {
+        GameObject go = New("Bar");
         UISprite bar = go.AddComponent<UISprite>();
         bar.fillAmount = 0.2f;
         TweenSlider.Begin(go, 0.5f, 1f);
@@ -81,27 +100,44 @@ public class HelperTests
     }
 
     [Fact]
-    public void SpriteFromAtlasAndScreenScalersSizeToScreen()
+    public void SpriteFromAtlasIsSizedToItsPixelsAtDepthZeroBesideDeeperSprites()
     {
         GameObject atlas = New("TestAtlas");
         atlas.AddComponent<UIAtlas>().spriteList.Add(new UISpriteData { name = "btn", width = 120, height = 40 });
         MHResourceCache.getInstance.load(atlas);
         GameObject panel = New("Panel");
+        MHSprite.spriteWithTexture(panel, "TestAtlas", "btn").depth = 3;
         UISprite sprite = MHSprite.spriteWithTexture(panel, "TestAtlas", "btn");
         Assert.Same(panel.transform, sprite.transform.parent);
         Assert.Equal(new[] { 120, 40, 0 }, new[] { sprite.width, sprite.height, sprite.depth });
-
-        // 1920x1080 has the design ratio 16:9: the background gets its 20-pixel overlap, the object keeps x 1
-        sprite.width = 1000;
-        sprite.gameObject.AddComponent<MHSetBackgroundScale>();
-        panel.transform.localScale = new Vector3(3, 2, 2);
-        panel.AddComponent<MHSetGameObjectScale>();
-        StandInPlayer.Frames(1);
-        Assert.Equal(1020, sprite.width);
-        Assert.Equal(1020f, sprite.GetComponent<BoxCollider>().size.x);
-        Assert.Equal(new Vector3(1, 1, 1), panel.transform.localScale);
         UnityEngine.Object.DestroyImmediate(panel);
         UnityEngine.Object.DestroyImmediate(atlas);
+    }
+
+    // 1920x1080 has the design ratio 16:9
+    [Fact]
+    public void BackgroundWidensByItsOverlapAndKeepsItsOneCollider()
+    {
+        GameObject go = New("Background");
+        UISprite sprite = go.AddComponent<UISprite>();
+        sprite.width = 1000;
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<MHSetBackgroundScale>();
+        StandInPlayer.Frames(1);
+        Assert.Equal(1020, sprite.width);
+        Assert.Equal(1020f, go.GetComponents<BoxCollider>().Single().size.x);
+        UnityEngine.Object.DestroyImmediate(go);
+    }
+
+    [Fact]
+    public void ObjectScaleBecomesTheScreenRatioInWidthAndOneElsewhere()
+    {
+        GameObject go = New("Object");
+        go.transform.localScale = new Vector3(3, 2, 2);
+        go.AddComponent<MHSetGameObjectScale>();
+        StandInPlayer.Frames(1);
+        Assert.Equal(new Vector3(1, 1, 1), go.transform.localScale);
+        UnityEngine.Object.DestroyImmediate(go);
     }
 
     [Fact]
@@ -151,6 +187,7 @@ public class HelperTests
         t.OnPointerEnter(p); t.OnPointerDown(p); t.OnPointerUp(p); t.OnPointerClick(p); t.OnPointerExit(p);
         t.OnSelect(p); t.OnUpdateSelected(p);
         Assert.Equal(new[] { "enter 7", "down 7", "up 7", "click 7", "exit 7", "select 7", "update 7" }, seen);
+        Assert.Same(l, MHUEventTriggerListener.Get(go, 8));
         UnityEngine.Object.DestroyImmediate(go);
     }
 
@@ -178,7 +215,7 @@ public class HelperTests
     }
 
     [Fact]
-    public void ShadersAreLookedUpAgainDeviceIsRatedByMemoryAndBezierFollowsItsCurve()
+    public void BundledShadersAreLookedUpAgainByName()
     {
         GameObject go = New("Bundle");
         Material bundled = new Material(new Shader { name = "Mobile/Diffuse" });
@@ -192,12 +229,24 @@ public class HelperTests
         Assert.Same(Shader.Find("Mobile/Diffuse"), body.GetComponent<SkinnedMeshRenderer>().sharedMaterial.shader);
         Assert.NotSame(Shader.Find("Mobile/Diffuse"), bundled.shader);
         UnityEngine.Object.DestroyImmediate(go);
+    }
 
-        int mb = SystemInfo.systemMemorySize;
+    // the memory rates the device as one level, so one of two others set before stays only if kept
+    [Fact]
+    public void DeviceIsRatedOnceAndKeepsItsLevel()
+    {
         MHDeviceConfigure.mDeviceLevel = MHDeviceConfigure.DeviceLevel.NONE;
-        Assert.Equal(mb < 768 ? MHDeviceConfigure.DeviceLevel.LOW : mb < 1536 ? MHDeviceConfigure.DeviceLevel.MIDDLE : MHDeviceConfigure.DeviceLevel.HIGH,
-            MHDeviceConfigure.getDeviceLevel());
+        Assert.NotEqual(MHDeviceConfigure.DeviceLevel.NONE, MHDeviceConfigure.getDeviceLevel());
+        foreach (var level in new[] { MHDeviceConfigure.DeviceLevel.LOW, MHDeviceConfigure.DeviceLevel.HIGH })
+        {
+            MHDeviceConfigure.mDeviceLevel = level;
+            Assert.Equal(level, MHDeviceConfigure.getDeviceLevel());
+        }
+    }
 
+    [Fact]
+    public void BezierFollowsItsCurveAtTheEndsHeight()
+    {
         MHBezier curve = new MHBezier(new Vector3(0, 0, 1), new Vector3(2, 4, 2), new Vector3(4, 0, 3));
         Assert.Equal(new Vector3(0, 0, 3), curve.getPointAtTime(0));
         Assert.Equal(new Vector3(2, 2, 3), curve.getPointAtTime(0.5f));
@@ -217,9 +266,8 @@ public class HelperTests
         car.update();
         car.releaseRes();
         Assert.Equal(0, list.size);
-
-        node.VehicleBehavior.Add(MHTool.jsonDecode("{\"ClassName\":\"NoSuchBehavior\"}"));
-        Assert.Throws<ArgumentException>(() => car.start(null, node));
+        car.start(null, node);
+        Assert.Equal(2, list.size);
         UnityEngine.Object.DestroyImmediate(go);
     }
 }

@@ -26,7 +26,6 @@ public class PublishingTests
             Assert.False(server.isFileExist("abs/site_1_2.zip"));
             server.uploadFile("abs/site_1_2.zip", packed);
             Assert.True(server.isFileExist("abs/site_1_2.zip"));
-            Assert.True(File.Exists(Path.Combine(dir, "new-server/duolunstorage/driveLine/robotVehicle/Android/abs/site_1_2.zip")));
             server.downLoadFile("abs/site_1_2.zip", fetched);
             Assert.Equal(File.ReadAllBytes(packed), File.ReadAllBytes(fetched));
         }

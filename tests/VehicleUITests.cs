@@ -123,12 +123,8 @@ public class VehicleUITests
         App.LoadSite();
         GameObject map = GameObject.Find("MapUI");
         Assert.True(map.activeInHierarchy);
+        // the loaded site lays the map out small; no other test changes its view
         RectTransform frame = map.transform.Find("Frame") as RectTransform;
-        if (frame.sizeDelta.y == 1080)
-        {
-            App.Send("changeMapView");
-            StandInPlayer.Frames(13);
-        }
         Assert.Equal(new Vector2(480, 405), frame.sizeDelta);
 
         App.Send("changeMapView");
