@@ -14,12 +14,18 @@ static class App
     public static void Start()
     {
         if (StandInPlayer.Started) return;
-        if (Directory.Exists(Data)) Directory.Delete(Data, true);
-        Directory.CreateDirectory(Data);
-        Application.persistentDataPath = Data;
+        Application.persistentDataPath = Emptied(Data);
         MHConstant.mEND_POINT = Path.Combine(Data, "no-server");
         StandInPlayer.Start();
         StandInPlayer.Seconds(1f);
+    }
+
+    /// <summary>The folder, made anew and empty.</summary>
+    public static string Emptied(string dir)
+    {
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        Directory.CreateDirectory(dir);
+        return dir;
     }
 
     /// <summary>A command as the app sends it to PlatformCallReceiver.</summary>

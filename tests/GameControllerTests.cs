@@ -36,9 +36,7 @@ public class GameControllerTests
 
     static void LoadSiteAndQuit()
     {
-        string data = Path.Combine(Path.GetTempPath(), "robot-trainer-quit-test");
-        if (Directory.Exists(data)) Directory.Delete(data, true);
-        Directory.CreateDirectory(data);
+        string data = App.Emptied(Path.Combine(Path.GetTempPath(), "robot-trainer-quit-test"));
         Application.persistentDataPath = data;
         MHConstant.mEND_POINT = Path.Combine(data, "no-server");
         string sample = (string)AppDomain.CurrentDomain.GetData("sample");

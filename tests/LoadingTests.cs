@@ -13,8 +13,7 @@ public class LoadingTests
     /// <summary>A fresh folder holding a copy of the sample server (stubs/oss).</summary>
     public static string CopyOfServer(string name)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "rt-" + name), server = Path.Combine(App.Sample, "..", "oss");
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        string dir = App.Emptied(Path.Combine(Path.GetTempPath(), "rt-" + name)), server = Path.Combine(App.Sample, "..", "oss");
         foreach (string file in Directory.GetFiles(server, "*", SearchOption.AllDirectories))
         {
             string copy = Path.Combine(dir, "oss", file.Substring(server.Length + 1));

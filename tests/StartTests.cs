@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,7 +35,8 @@ public class StartTests
 
     static void StartWithIsDebug()
     {
-        Application.persistentDataPath = System.IO.Path.GetTempPath();
+        // an empty data folder of its own: nothing another program left in the temp folder is read
+        Application.persistentDataPath = App.Emptied(Path.Combine(Path.GetTempPath(), "robot-trainer-debug-test"));
         StandInPlayer.Start();
         StandInPlayer.Frames(1);
         DataControl.getInstance.mJSON_CONFIG["IsDebug"] = "true";
