@@ -22,7 +22,6 @@ namespace PathologicalGames
         public SpawnPool Create(string poolName)
         {
             SpawnPool pool = new GameObject(poolName).AddComponent<SpawnPool>();
-            pool.poolName = poolName;
             mPools.Add(poolName, pool);
             return pool;
         }
@@ -30,7 +29,6 @@ namespace PathologicalGames
 
     public class SpawnPool : MonoBehaviour
     {
-        internal string poolName;
         public List<PrefabPool> _perPrefabPoolOptions = new List<PrefabPool>();
 
         private readonly List<PrefabPool> mPrefabPools = new List<PrefabPool>();
