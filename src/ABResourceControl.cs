@@ -138,8 +138,9 @@ public class ABResourceControl
         }
 
         // If the versions differ but the server has no record file for its version, mServerRecords
-        // stays empty and every load reports the file as missing.
-        if (serverVersion != localVersion)
+        // stays empty and every load reports the file as missing. A missing local record file (its
+        // download failed after version.txt was already replaced) is fetched again.
+        if (serverVersion != localVersion || !File.Exists(localRecordFilePathNative))
         {
             // 获取服务器上记录文件
             string serverRecordFileName = string.Format("json_record_hash_{0}.txt", serverVersion);
@@ -181,8 +182,8 @@ public class ABResourceControl
         {
             // 不需要更新 用本地记录文件 
             mServerRecords = mLocalRecords;
-            // From here both maps refer to the same dictionary. This read requires the record file
-            // for this version to exist, and File.ReadAllText throws otherwise.
+            // From here both maps refer to the same dictionary. The record file for this version
+            // exists here.
             Hashtable localRecordHashtable = MHTool.jsonDecode(File.ReadAllText(localRecordFilePathNative)) as Hashtable;
             DataInfo.ABRecordFile localRecordFile = new DataInfo.ABRecordFile(localRecordHashtable);
             // 将robot.json数据替换

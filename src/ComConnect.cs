@@ -72,6 +72,8 @@ public class ComConnect {
 
 	//将要发送数据的队列
 	Queue<byte[]> mSendBytesQueue;
+	//正在进行的异步发送
+	IAsyncResult mSendResult;
 	//发送数据异常事件需要执行
 	bool mIfSendFailEvent;
 	//发送数据成功事件需要执行
@@ -246,7 +248,7 @@ public class ComConnect {
 				// gives one 3-byte message.
 				if (_receiveBytes.Length == mComData.receivedBytesThreshold)
 				{
-					mComData.receiveBytesQueue.Enqueue (_receiveBytes);
+					lock (mComData.receiveBytesQueue) mComData.receiveBytesQueue.Enqueue (_receiveBytes);
 					mComData.receiveBuilder.Remove (0 , mComData.receiveBuilder.Length);
 				}
 			}
@@ -291,7 +293,7 @@ public class ComConnect {
 			{
 				byte[] _resultBuffer = new byte[messageLen];
 				Array.Copy (_totalBuffer , _passLength - messageLen , _resultBuffer , 0 , messageLen);
-				_comData.receiveBytesQueue.Enqueue (_resultBuffer);
+				lock (_comData.receiveBytesQueue) _comData.receiveBytesQueue.Enqueue (_resultBuffer);
 
 				unpacking (_totalBuffer , _comData , _passLength , _remainLength);
 			}else
@@ -380,7 +382,9 @@ public class ComConnect {
 	{
 		if (mComData.receiveBytesQueue.Count > 0)
 		{
-			byte[] _receiveBytes = mComData.receiveBytesQueue.Dequeue ();
+			byte[] _receiveBytes;
+			// The reader thread enqueues while this (main) thread dequeues, so both take the queue's lock.
+			lock (mComData.receiveBytesQueue) _receiveBytes = mComData.receiveBytesQueue.Dequeue ();
 			
 			if (mReceiveEvent != null)
 			{
@@ -425,13 +429,14 @@ public class ComConnect {
 
 	void sendAllBytes ()
 	{
-		if (mSendBytesQueue.Count > 0)
+		// A message is written only after the previous write has finished, so messages reach the
+		// port whole and in the order they were queued; the rest wait for a later frame.
+		if (mSendBytesQueue.Count > 0 && (mSendResult == null || mSendResult.IsCompleted))
 		{
 			byte[] _sendBytes = mSendBytesQueue.Dequeue ();
 
 			AsyncSend _asyncSend = new AsyncSend (asyncSend);
-			// Each message is written from its own thread-pool call.
-			_asyncSend.BeginInvoke (_sendBytes , null , null);
+			mSendResult = _asyncSend.BeginInvoke (_sendBytes , null , null);
 
 			sendAllBytes ();
 		}
@@ -447,6 +452,9 @@ public class ComConnect {
 			{
 				mSerialPort.Write (_sendBytes , 0 , _sendBytes.Length);
 				mIfSendSuccessEvent = true;
+			}else
+			{
+				mIfSendFailEvent = true;
 			}
 		}catch(Exception _exception)
 		{
@@ -480,6 +488,10 @@ public class ComConnect {
 	
 	public void releaseRes()
 	{
+		if (mSerialPort != null && mSerialPort.IsOpen)
+		{
+			mSerialPort.Close ();
+		}
 		mSerialPort = null;
 		mReceiveEvent = null;
 		mComData = null;

@@ -31,25 +31,27 @@ public class DLABTool
     public static void DecompressFileLZMA(string inFile, string outFile)
     {
         SevenZip.Compression.LZMA.Decoder coder = new SevenZip.Compression.LZMA.Decoder();
-        FileStream input = new FileStream(inFile, FileMode.Open);
-        FileStream output = new FileStream(outFile, FileMode.Create);
+        // Both files are closed even when a corrupt or truncated file makes the decoder throw.
+        using (FileStream input = new FileStream(inFile, FileMode.Open))
+        using (FileStream output = new FileStream(outFile, FileMode.Create))
+        {
+            //获取属性
+            byte[] properties = new byte[5];
+            input.Read(properties, 0, 5);
 
-        //获取属性
-        byte[] properties = new byte[5];
-        input.Read(properties, 0, 5);
+            //获取文件大小
+            byte[] fileLengthBytes = new byte[8];
+            input.Read(fileLengthBytes, 0, 8);
+            //获取解压文件大小
+            long fileLength = BitConverter.ToInt64(fileLengthBytes, 0);
 
-        //获取文件大小
-        byte[] fileLengthBytes = new byte[8];
-        input.Read(fileLengthBytes, 0, 8);
-        //获取解压文件大小
-        long fileLength = BitConverter.ToInt64(fileLengthBytes, 0);
-
-        //解压
-        coder.SetDecoderProperties(properties);
-        coder.Code(input, output, input.Length, fileLength, null);
-        output.Flush();
-        output.Close();
-        input.Close();
+            //解压
+            coder.SetDecoderProperties(properties);
+            coder.Code(input, output, input.Length, fileLength, null);
+            output.Flush();
+            output.Close();
+            input.Close();
+        }
     }
 
     public static string GetBuildTargetPath()

@@ -90,15 +90,17 @@ public class DLOssTransmiter
 			using (Stream content = @object.Content)
 			{
 				byte[] array = new byte[1024];
-				// FileMode.Create truncates any existing file at _fileName. If reading throws, the
-				// stream is not closed here.
-				FileStream fileStream = File.Open(_fileName, FileMode.Create);
-				int count;
-				while ((count = content.Read(array, 0, 1024)) != 0)
+				// FileMode.Create truncates any existing file at _fileName. The stream is closed
+				// even if reading throws.
+				using (FileStream fileStream = File.Open(_fileName, FileMode.Create))
 				{
-					fileStream.Write(array, 0, count);
+					int count;
+					while ((count = content.Read(array, 0, 1024)) != 0)
+					{
+						fileStream.Write(array, 0, count);
+					}
+					fileStream.Close();
 				}
-				fileStream.Close();
 			}
 			MHDebug.LogError("下载文件成功:" + _fileName);
 		}

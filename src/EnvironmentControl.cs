@@ -273,11 +273,14 @@ public class EnvironmentControl : MHGameObject {
 
             yield return request.SendWebRequest();
 
-            // An error string alone does not end the coroutine; only a network or HTTP error does.
+            // An error string alone does not end the coroutine; a network or HTTP error reports the
+            // failure to the host, like a missing file.
             if(!string.IsNullOrEmpty(request.error)) {
 
                 if(request.isNetworkError || request.isHttpError) {
 
+                    mFirstLoadFail = false;
+                    UnityCallPlatform.getInstance().unityFirstLoadEnvironmentFail();
                     MHDebug.LogError("LOCAL_WEB文件不存在！！！");
                     MainUI.getInstance.setMask(true);
                     yield break;

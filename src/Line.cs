@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PathologicalGames;
+using System.Globalization;
 
 // 画线方法
 public class Line : MHGameObject
@@ -10,6 +11,11 @@ public class Line : MHGameObject
 	/// Pool shared by name: if "Line" already exists, this field stays null and spawning throws.
 	/// </summary>
 	private SpawnPool _spawnPool;
+	/// <summary>
+	/// The array of the draw that last spawned each instance: a full pool hands the oldest instance
+	/// to a newer draw, and the older draw's blink and wait must leave it alone then.
+	/// </summary>
+	private Dictionary<Transform, object> mSpawnOwner = new Dictionary<Transform, object>();
 	private const string mPOOL_NAME = "Line";
 	private const string mPRESS_LINE_NAME = "Line_Press";
 	private const int mINIT_PRESS_LINE_COUNT = 10;
@@ -117,7 +123,7 @@ public class Line : MHGameObject
 		// colour, 8 width.
 		ArrayList _linesArray = _table ["lines"] as ArrayList;
 
-		if (_linesArray != null) 
+		if (_linesArray != null && _linesArray.Count > 0) 
 		{
 			LineRenderer[] _spawnerLine = new LineRenderer[_linesArray.Count];
 			Transform[] _spawnerGam = null;
@@ -130,7 +136,7 @@ public class Line : MHGameObject
 				_lineInfo [i] = (_linesArray [i] as Hashtable) ["lineinfo"].ToString ();
 
 				_spawnerLine [i].positionCount = mLINE_POSITION_COUNT;
-				_spawnerLine [i].widthMultiplier = float.Parse (_lineInfo [i].Split (',') [8]);
+				_spawnerLine [i].widthMultiplier = float.Parse (_lineInfo [i].Split (',') [8], CultureInfo.InvariantCulture);
 
 				_spawnerLine [i].material.color = SetColor (int.Parse (_lineInfo [i].Split (',') [7]));
 				_spawnerLine [i].SetPositions (
@@ -145,9 +151,9 @@ public class Line : MHGameObject
 				}
 			}
 
-			// Only the last entry's duration is used for the whole batch; an empty array throws
-			// here.
-			StartCoroutine (twinkleLine (float.Parse (_lineInfo [_lineInfo.Length - 1].Split (',') [5].ToString ()),
+			// Only the last entry's duration is used for the whole batch; an empty array draws
+			// nothing.
+			StartCoroutine (twinkleLine (float.Parse (_lineInfo [_lineInfo.Length - 1].Split (',') [5].ToString (), CultureInfo.InvariantCulture),
 				_spawnerLine, _spawnerGam, _isTwinkle));
 		}
 	}
@@ -163,7 +169,7 @@ public class Line : MHGameObject
 		// sets the lifetime for all.
 		ArrayList _pointArray = _table ["point"] as ArrayList;
 
-		if (_pointArray != null) 
+		if (_pointArray != null && _pointArray.Count > 0) 
 		{
 			LineRenderer[] _spawnerLine = null;
 			Transform[] _spawnerGam = new Transform[_pointArray.Count];
@@ -176,10 +182,10 @@ public class Line : MHGameObject
 				_pointInfo [i] = (_pointArray [i] as Hashtable) ["pointinfo"].ToString ();
 
 				_spawnerGam [i].position = splicingVector3 (_pointInfo [i].Split (','), 1, 2, 
-					float.Parse (_pointInfo [i].Split (',') [3]));
+					float.Parse (_pointInfo [i].Split (',') [3], CultureInfo.InvariantCulture));
 			}
 
-			StartCoroutine (twinkleLine (float.Parse (_pointInfo [_pointInfo.Length - 1].Split (',') [4].ToString ()),
+			StartCoroutine (twinkleLine (float.Parse (_pointInfo [_pointInfo.Length - 1].Split (',') [4].ToString (), CultureInfo.InvariantCulture),
 				_spawnerLine, _spawnerGam, false));
 		}
 	}
@@ -198,13 +204,13 @@ public class Line : MHGameObject
 			// 3.5 gives four blinks.
 			while (_twinkleTimer > 0) {
 				foreach (LineRenderer _lineRenderer in _twinkleLine) {
-					_lineRenderer.enabled = true;
+					if (mSpawnOwner [_lineRenderer.transform] == _twinkleLine) _lineRenderer.enabled = true;
 				}
 
 				yield return new WaitForSeconds (mTWINKLE_TIMER);
 
 				foreach (LineRenderer _lineRenderer in _twinkleLine) {
-					_lineRenderer.enabled = false;
+					if (mSpawnOwner [_lineRenderer.transform] == _twinkleLine) _lineRenderer.enabled = false;
 				}
 
 				yield return new WaitForSeconds (mTWINKLE_TIMER);
@@ -214,8 +220,8 @@ public class Line : MHGameObject
 			yield return new WaitForSeconds (_twinkleTimer);
 		}
 
-		// Objects go back to the pool only after blinking or waiting ends; releaseRes in between
-		// can return them twice.
+		// Objects go back to the pool only after blinking or waiting ends, unless a newer draw took
+		// them meanwhile.
 		deSpawner (_twinkleLine, _twinkleGam);
 	}
 
@@ -276,6 +282,7 @@ public class Line : MHGameObject
 			for (int i = 0; i < _spawnerLine.Length; ++i) 
 			{
 				_spawnerLine [i] = _spawnPool.Spawn (_preName).GetComponent<LineRenderer> ();
+				mSpawnOwner [_spawnerLine [i].transform] = _spawnerLine;
 			}
 		}
 
@@ -284,6 +291,7 @@ public class Line : MHGameObject
 			for (int i = 0; i < _spawnerGam.Length; ++i) 
 			{
 				_spawnerGam [i] = _spawnPool.Spawn (_preName);
+				mSpawnOwner [_spawnerGam [i]] = _spawnerGam;
 			}
 		}
 	}
@@ -299,7 +307,7 @@ public class Line : MHGameObject
 		{
 			for (int i = 0; i < _despawnerLine.Length; ++i) 
 			{
-				_spawnPool.Despawn (_despawnerLine [i].transform);
+				if (mSpawnOwner [_despawnerLine [i].transform] == _despawnerLine) _spawnPool.Despawn (_despawnerLine [i].transform);
 			}
 		}
 
@@ -307,7 +315,7 @@ public class Line : MHGameObject
 		{
 			for (int i = 0; i < _despawnerGam.Length; ++i) 
 			{
-				_spawnPool.Despawn (_despawnerGam [i]);
+				if (mSpawnOwner [_despawnerGam [i]] == _despawnerGam) _spawnPool.Despawn (_despawnerGam [i]);
 			}
 		}
 	}
@@ -320,8 +328,8 @@ public class Line : MHGameObject
 	/// <param name="_index_Z">Index z.</param>
 	public Vector3 splicingVector3(string[] _str, int _index_X, int _index_Z, float _offsetY)
 	{
-		Vector3 _pos = new Vector3 (float.Parse ((_str [_index_X])), 0,
-			float.Parse ((_str [_index_Z])));
+		Vector3 _pos = new Vector3 (float.Parse ((_str [_index_X]), CultureInfo.InvariantCulture), 0,
+			float.Parse ((_str [_index_Z]), CultureInfo.InvariantCulture));
 
 		// Height comes from the ground under x,z plus the offset, not from the data.
 		return getRoadRaycastPoint (_pos, _offsetY);
@@ -352,6 +360,8 @@ public class Line : MHGameObject
 
 	public void releaseRes()
 	{
+		// Blinks and waits still pending would return the objects a second time.
+		StopAllCoroutines ();
 		_spawnPool.DespawnAll ();
 
 		Resources.UnloadUnusedAssets ();

@@ -47,7 +47,8 @@ public class LineSet : MHGameObject
 			if (this.mSetTwinkle)
 			{
 				// The coroutine is started by name so that StopCoroutine with the same name can
-				// end it. Repeated calls while blinking start extra copies.
+				// end it. A blink already running is stopped first, so one copy runs.
+				base.StopCoroutine("setTwinkle");
 				base.StartCoroutine("setTwinkle");
 				return;
 			}

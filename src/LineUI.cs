@@ -269,14 +269,16 @@ public class LineUI : MHGameObject
     }
     public void releaseRes()
     {
-        // Clearing drops only the name lookups; the line objects are not destroyed here.
-        // releaseRes reaches only the last line created of each kind.
+        // Every line of both kinds is released before the name lookups are cleared; the line
+        // objects are not destroyed here.
         if (mLineUiDisInfo != null)
         {
+            foreach (LineDis _data in mLineUiDisInfo.Values) _data.releaseRes();
             mLineUiDisInfo.Clear();
         }
         if (mLineHsjUiDisInfo != null)
         {
+            foreach (LineUIDis _data in mLineHsjUiDisInfo.Values) _data.releaseRes();
             mLineHsjUiDisInfo.Clear();
         }
         if (mLineDis != null)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 通用工具：JSON 解析、十六进制与字节转换、文件读取。
@@ -64,7 +65,7 @@ public static class MHTool
     /// </summary>
     public static Vector3 StringToVector3(string[] _arr, int _ix, int _iz)
     {
-        return new Vector3(float.Parse(_arr[_ix]), 0, float.Parse(_arr[_iz]));
+        return new Vector3(float.Parse(_arr[_ix], CultureInfo.InvariantCulture), 0, float.Parse(_arr[_iz], CultureInfo.InvariantCulture));
     }
 
     /// <summary>

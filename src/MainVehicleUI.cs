@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class MainVehicleUI : MHGameObject
 {
@@ -24,8 +25,8 @@ public class MainVehicleUI : MHGameObject
     private int mLerpLeftUIRatio;//左侧摄像插值变化
     private int mLerpRightUIRatio;//右侧摄像插值变化
 
-    private float mScreeWidthRatio;//标准屏宽比例
-    private float mScreeHeightRatio;//标准屏高比例
+    private float mScreeWidthRatio = 1;//标准屏宽比例
+    private float mScreeHeightRatio = 1;//标准屏高比例
     private bool mIsResetLeft;
     private bool mIsReseRight;
 
@@ -140,8 +141,8 @@ public class MainVehicleUI : MHGameObject
         // throws.
         string[] uiValueStr = _uiValue.Split(',');
         string uiType = uiValueStr[0];
-        float screenWidthRatio = float.Parse(uiValueStr[1]);//横屏比率
-        float screenHeightRatio = float.Parse(uiValueStr[2]);//纵向比率
+        float screenWidthRatio = float.Parse(uiValueStr[1], CultureInfo.InvariantCulture);//横屏比率
+        float screenHeightRatio = float.Parse(uiValueStr[2], CultureInfo.InvariantCulture);//纵向比率
 
         // Closing is signalled only when both ratios are exactly zero; any other pair opens the
         // mirror.
@@ -173,8 +174,9 @@ public class MainVehicleUI : MHGameObject
         }
         else
         {//打开摄像机
-            // A ratio outside (mHSJ_WIDE_RATIO, 1] leaves the previous factor unchanged. Example:
-            // 0.472 / 0.236 gives 2, so the left mirror's width scale and default x are doubled.
+            // A ratio outside (mHSJ_WIDE_RATIO, 1] leaves the previous factor unchanged (1 before
+            // the first change). Example: 0.472 / 0.236 gives 2, so the left mirror's width scale
+            // and default x are doubled.
             if (screenWidthRatio <= 1 && screenWidthRatio > mHSJ_WIDE_RATIO)
             {//横屏比率属于可变比率范围
                 mScreeWidthRatio = screenWidthRatio / mHSJ_WIDE_RATIO;

@@ -269,7 +269,9 @@ public class OverallViewCamera : MHGameObject
         Vector3 oldRotation = getTransform.eulerAngles;
 
         // 当摄像机角度已经达到向下的最大值，并且编辑中查看的点是从上往下看 游戏之外时 整体移动摄像机和焦点
-        if(Mathf.Abs(oldRotation.x - mTouchConfig.CameraRotationXMax) <= float.Epsilon && _delta <= 0)
+        // eulerAngles reads the clamped pitch back with rounding (e.g. 79.99999), so it is compared
+        // within 0.01 degrees.
+        if(Mathf.Abs(oldRotation.x - mTouchConfig.CameraRotationXMax) <= 0.01f && _delta <= 0)
         {
             // At maximum downward pitch, a zero or downward drag pans along the camera's up axis
             // instead of rotating, scaled by distance so far views pan faster.

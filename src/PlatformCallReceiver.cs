@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Entry points for host commands. Each hands its argument to a controller singleton with little or
@@ -48,7 +49,7 @@ public class PlatformCallReceiver : MHGameObject
         string[] posStrArray = _posStr.Split(mSPLIT_SIGN);
         if (posStrArray.Length >= 3)
         {
-            Vector3 posVector3 = new Vector3(float.Parse(posStrArray[0]), float.Parse(posStrArray[1]), float.Parse(posStrArray[2]));
+            Vector3 posVector3 = new Vector3(float.Parse(posStrArray[0], CultureInfo.InvariantCulture), float.Parse(posStrArray[1], CultureInfo.InvariantCulture), float.Parse(posStrArray[2], CultureInfo.InvariantCulture));
             VehicleContol.getInstance.setCarPos(posVector3);
         }
     }
@@ -63,7 +64,7 @@ public class PlatformCallReceiver : MHGameObject
         string[] rotationStrArray = _rotationStr.Split(mSPLIT_SIGN);
         if (rotationStrArray.Length >= 3)
         {
-            Vector3 rotationVector3 = new Vector3(float.Parse(rotationStrArray[0]), float.Parse(rotationStrArray[1]), float.Parse(rotationStrArray[2]));
+            Vector3 rotationVector3 = new Vector3(float.Parse(rotationStrArray[0], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[1], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[2], CultureInfo.InvariantCulture));
             VehicleContol.getInstance.setCarRotation(rotationVector3);
         }
     }
@@ -78,7 +79,7 @@ public class PlatformCallReceiver : MHGameObject
         string[] posStrArray = _posStr.Split(mSPLIT_SIGN);
         if (posStrArray.Length >= 3)
         {
-            Vector3 posVector3 = new Vector3(float.Parse(posStrArray[0]), float.Parse(posStrArray[1]), float.Parse(posStrArray[2]));
+            Vector3 posVector3 = new Vector3(float.Parse(posStrArray[0], CultureInfo.InvariantCulture), float.Parse(posStrArray[1], CultureInfo.InvariantCulture), float.Parse(posStrArray[2], CultureInfo.InvariantCulture));
             CameraControl.getInstance.setCarCameraPos(posVector3);
         }
     }
@@ -93,7 +94,7 @@ public class PlatformCallReceiver : MHGameObject
         string[] rotationStrArray = _rotationStr.Split(mSPLIT_SIGN);
         if (rotationStrArray.Length >= 3)
         {
-            Vector3 rotationVector3 = new Vector3(float.Parse(rotationStrArray[0]), float.Parse(rotationStrArray[1]), float.Parse(rotationStrArray[2])); ;
+            Vector3 rotationVector3 = new Vector3(float.Parse(rotationStrArray[0], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[1], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[2], CultureInfo.InvariantCulture)); ;
             CameraControl.getInstance.setCarCameraRotation(rotationVector3);
         }
     }
@@ -200,7 +201,7 @@ public class PlatformCallReceiver : MHGameObject
     /// <param name="_offset"></param>
     public void setVehicleUIHeight(string _offset)
     {
-        RobotTrainerControl.getInstance.setVehicleUIHeight(float.Parse(_offset));
+        RobotTrainerControl.getInstance.setVehicleUIHeight(float.Parse(_offset, CultureInfo.InvariantCulture));
     }
     //新增FPS值
     public void resetFPS(string _fps)

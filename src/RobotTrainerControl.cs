@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Timers;
+using System.Globalization;
 
 /// <summary>
 /// Root singleton named "3D". The other controllers are created as its children, and it forwards
@@ -16,6 +17,7 @@ public class RobotTrainerControl : MHGameObject {
 
         if (mInstance != null) {
             Destroy(gameObject);
+            return;
         }
         mInstance = this;
         gameObject.name = "3D";
@@ -102,9 +104,9 @@ public class RobotTrainerControl : MHGameObject {
     /// </summary>
     public void changeToThirdView(string _cameraThird) {
 
-        // Expects "type,distance", for example "back,5.5". float.Parse uses the current culture.
+        // Expects "type,distance", for example "back,5.5", in any device culture.
         string _cameraType = _cameraThird.Split(',')[0];
-        float _cameraDis = float.Parse(_cameraThird.Split(',')[1]);
+        float _cameraDis = float.Parse(_cameraThird.Split(',')[1], CultureInfo.InvariantCulture);
         VehicleContol.getInstance.hideVehicleView();
         CameraControl.getInstance.changeToThirdCamera();
         VehicleContol.getInstance.showThirdCamera(_cameraType, _cameraDis);

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 
 /// <summary>
-/// Sends notices to the host by calling static methods on a Java class.
+/// Sends notices to the host by calling static methods on a Java class (on iOS, the native functions).
 /// </summary>
 public class UnityCallPlatform
 {
@@ -53,7 +53,11 @@ public class UnityCallPlatform
     public void setInitUnityCompleted()
     {
         // The method name must match the static method on the Java side exactly.
+#if UNITY_IOS
+        setInitCompleted();
+#else
         mAjc.CallStatic("setInitCompleted");
+#endif
     }
 
     /// <summary>
@@ -61,11 +65,19 @@ public class UnityCallPlatform
     /// </summary>
     public void unityLoadEnvironmentCompleted()
     {
+#if UNITY_IOS
+        loadEnvironmentCompleted();
+#else
         mAjc.CallStatic("loadEnvironmentCompleted");
+#endif
     }
 
     public void unityFirstLoadEnvironmentFail()
     {
+#if UNITY_IOS
+        loadEnvironmentFail();
+#else
         mAjc.CallStatic("loadEnvironmentFail");
+#endif
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class VehicleWheel : MHGameObject 
 {
@@ -82,7 +83,7 @@ public class VehicleWheel : MHGameObject
 
 		if (_values.Length >= 2) 
 		{
-			_angle = float.Parse (_values [1]);
+			_angle = float.Parse (_values [1], CultureInfo.InvariantCulture);
 			_type = int.Parse (_values [0]);
 		}
 

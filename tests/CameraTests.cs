@@ -122,6 +122,12 @@ public class CameraTests
         Touch(new Vector2(950, 5000));
         Assert.Equal(80, Overall.eulerAngles.x, 1);
         Near(Vector3.zero, Focus.position);
+        // at the lower limit a drag down pans: 100 px * 14.14 m * 0.002 along the camera's up, laid on
+        // the ground; also at yaw 42, where the pitch reads back as 79.99999
+        Touch(new Vector2(1040, 5000));
+        Touch(new Vector2(1040, 4900));
+        Assert.Equal(80, Overall.eulerAngles.x, 1);
+        Assert.Equal(2.79f, Focus.position.magnitude, 2);
     }
 
     [Fact]

@@ -55,6 +55,17 @@ public class LineTests
         Assert.Equal(Enumerable.Range(2, 10), Shown<LineRenderer>().Select(l => (int)l.GetPosition(0).z).OrderBy(z => z));
         StandInPlayer.Seconds(1.1f);
         Assert.Empty(Shown<LineRenderer>());
+
+        // the oldest of ten lines of 2 s goes to a line of 3 s drawn later, which the ten leave alone
+        string ten = string.Join(",", Enumerable.Range(0, 10).Select(i => "{\"lineinfo\":\"0,0," + i + ",2," + i + ",2,l,1,0.1\"}"));
+        App.Send("drawPressLine", "{\"lines\":[" + ten + "]}");
+        StandInPlayer.Seconds(0.5f);
+        App.Send("drawPressLine", "{\"lines\":[{\"lineinfo\":\"0,0,20,2,20,3,l,1,0.1\"}]}");
+        StandInPlayer.Seconds(2.1f);
+        Assert.Equal(new[] { 20 }, Shown<LineRenderer>().Select(l => (int)l.GetPosition(0).z));
+        Assert.True(Shown<LineRenderer>()[0].enabled);
+        StandInPlayer.Seconds(1f);
+        Assert.Empty(Shown<LineRenderer>());
     }
 
     [Fact]

@@ -65,6 +65,16 @@ public class LoadingTests
     }
 
     [Fact]
+    public void RecordsThatFailedToComeAreFetchedOnTheNextStart()
+    {
+        string dir = CopyOfServer("records"), records = Path.Combine(dir, Server, "json_record_hash_1.zip");
+        File.Move(records, records + ".away");
+        Run(dir, "");
+        File.Move(records + ".away", records);
+        Assert.Contains(Completed, Run(dir, "setEnvironment site_1\nwait 0.2\n"));
+    }
+
+    [Fact]
     public void AVersionBumpReplacesTheCachedFileOfTheBumpedBundle()
     {
         string dir = CopyOfServer("bump"), server = Path.Combine(dir, Server), data = Path.Combine(dir, "data");

@@ -95,6 +95,13 @@ public class SerialTests
             com.sendBytes(new byte[] { 9, 8 });
             StandInPlayer.Frames(1);
             Assert.Equal("02-00-00-00-09-08", BitConverter.ToString(pty.Read(6)));
+
+            // many messages queued at once reach the port whole and in their order, with threads to spare
+            ThreadPool.SetMinThreads(16, 16);
+            for (int i = 0; i < 200; i++) com.sendBytes(new byte[] { (byte)i });
+            Task<byte[]> read = Task.Run(() => pty.Read(1000));
+            Until(() => read.IsCompleted);
+            for (int i = 0; i < 200; i++) Assert.Equal("01-00-00-00-" + i.ToString("X2"), BitConverter.ToString(read.Result, i * 5, 5));
             GameController.getInstance.stopComConnect(com);
         }
     }

@@ -20,6 +20,17 @@ public class StartTests
         Assert.Empty(StandInPlayer.Exceptions);
     }
 
+    [Fact]
+    public void ASecondRootGoesAndTheFirstStaysTheRoot()
+    {
+        App.Start();
+        RobotTrainerControl root = RobotTrainerControl.getInstance;
+        GameObject second = new GameObject("second");
+        second.AddComponent<RobotTrainerControl>();
+        Assert.Same(root, RobotTrainerControl.getInstance);
+        UnityEngine.Object.DestroyImmediate(second);
+    }
+
     // A start of its own: the config says IsDebug before MainUI starts.
     [Fact]
     public void IsDebugShowsTheDebugPanelAtStart()

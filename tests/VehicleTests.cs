@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -91,6 +93,27 @@ public class VehicleTests
         StandInPlayer.Frames(1);
         Assert.Equal(-45, Steer(car.mWheels[0]), 1);
         Rolled(120, wheel0, car.mWheels[2].transform);
+    }
+
+    [Fact]
+    public void NumbersReadTheSameOnADeviceThatWritesDecimalCommas()
+    {
+        App.LoadSite();
+        App.Send("resetFPS", "12");
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            App.Send("setCarRotation", "0,10.5,0");
+            App.Send("setVehicleUI", "L,0.354,0.369");
+            StandInPlayer.Frames(13);
+            Assert.Equal(10.5f, VehicleContol.getInstance.mMainCar.transform.eulerAngles.y, 1);
+            Vector3 mirror = MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale;
+            Assert.Equal(1.5f, mirror.x, 2);
+            Assert.Equal(1.5f, mirror.y, 2);
+            App.Send("setVehicleUI", "L,0,0");
+        }
+        finally { Thread.CurrentThread.CurrentCulture = culture; }
     }
 
     [Fact]

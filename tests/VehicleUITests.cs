@@ -51,6 +51,22 @@ public class VehicleUITests
     }
 
     [Fact]
+    public void AFirstMirrorOpeningAtTheBaseRatioOrWithoutAHeightRatioKeepsTheMirrorsSize()
+    {
+        App.LoadSite();
+        // a vehicle UI that has not opened a mirror yet, made as MainUI makes its own
+        MainVehicleUI ui = MHWidget.Instantiate("UI/MainVehicleUI").GetComponent<MainVehicleUI>();
+        ui.start();
+        Vector2 home = ui.mLeftMirror.anchoredPosition;
+        ui.setVehicleUI("L,0.2,0");
+        ui.fixedUpdate();
+        Assert.Equal(new Vector3(1, 1, 0), ui.mLeftMirror.localScale);
+        Assert.Equal(home, ui.mLeftMirror.anchoredPosition);
+        ui.setVehicleUI("L,0,0");
+        Object.DestroyImmediate(ui.gameObject);
+    }
+
+    [Fact]
     public void DistanceLineEasesToItsTargetOverTheProjectionOrOnScreenAndHidesOnEqualEnds()
     {
         App.LoadSite();
