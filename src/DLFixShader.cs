@@ -9,39 +9,39 @@ public class DLFixShader : MHGameObject
 {
 	private void Start()
 	{
-		MeshRenderer[] componentsInChildren = base.GetComponentsInChildren<MeshRenderer>();
-		int num = componentsInChildren.Length;
-		List<Material> list = new List<Material>();
-		List<string> list2 = new List<string>();
-		for (int i = 0; i < num; i++)
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>();
+		int count = meshRenderers.Length;
+		List<Material> materials = new List<Material>();
+		List<string> shaderNames = new List<string>();
+		for (int i = 0; i < count; i++)
 		{
 			// Reading .materials gives per-renderer instances, so the change touches only this
 			// object and not shared assets.
-			int num2 = componentsInChildren[i].materials.Length;
-			for (int j = 0; j < num2; j++)
+			int materialCount = meshRenderers[i].materials.Length;
+			for (int j = 0; j < materialCount; j++)
 			{
-				Material material = componentsInChildren[i].materials[j];
-				list.Add(material);
-				list2.Add(material.shader.name);
+				Material material = meshRenderers[i].materials[j];
+				materials.Add(material);
+				shaderNames.Add(material.shader.name);
 			}
 		}
-		SkinnedMeshRenderer[] componentsInChildren2 = base.GetComponentsInChildren<SkinnedMeshRenderer>();
-		num = componentsInChildren2.Length;
-		for (int k = 0; k < num; k++)
+		SkinnedMeshRenderer[] skinnedMeshRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+		count = skinnedMeshRenderers.Length;
+		for (int k = 0; k < count; k++)
 		{
-			int num3 = componentsInChildren2[k].materials.Length;
-			for (int l = 0; l < num3; l++)
+			int materialCount = skinnedMeshRenderers[k].materials.Length;
+			for (int l = 0; l < materialCount; l++)
 			{
-				Material material2 = componentsInChildren2[k].materials[l];
-				list.Add(material2);
-				list2.Add(material2.shader.name);
+				Material material = skinnedMeshRenderers[k].materials[l];
+				materials.Add(material);
+				shaderNames.Add(material.shader.name);
 			}
 		}
-		// The names are collected first and then reapplied in the same order, so list and list2
-		// stay index-aligned.
-		for (int m = 0; m < list.Count; m++)
+		// The names are collected first and then reapplied in the same order, so materials and
+		// shaderNames stay index-aligned.
+		for (int m = 0; m < materials.Count; m++)
 		{
-			list[m].shader = Shader.Find(list2[m]);
+			materials[m].shader = Shader.Find(shaderNames[m]);
 		}
 	}
 }

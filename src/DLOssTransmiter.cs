@@ -25,17 +25,12 @@ public class DLOssTransmiter
 		}
 		catch (OssException ex)
 		{
-			MHDebug.LogError(string.Format("查询存储空间失败 code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}", new object[]
-			{
-				ex.ErrorCode,
-				ex.Message,
-				ex.RequestId,
-				ex.HostId
-			}));
+			MHDebug.LogError(string.Format("查询存储空间失败 code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
+				ex.ErrorCode, ex.Message, ex.RequestId, ex.HostId));
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			MHDebug.LogError("查询存储空间失败:" + ex2.Message);
+			MHDebug.LogError("查询存储空间失败:" + ex.Message);
 		}
 		// Returns false both when the bucket is absent and when the query failed.
 		return result;
@@ -59,7 +54,7 @@ public class DLOssTransmiter
 		// Object keys are prefixed with a fixed folder plus the build target path, so the same
 		// _objName maps to a different key per platform. putObject, getObject and isObjectExist
 		// must keep the same prefix.
-		_objName = "driveLine/robotVehicle/" + DLABTool.GetBuildTargetPath().ToString() + _objName;
+		_objName = "driveLine/robotVehicle/" + DLABTool.GetBuildTargetPath() + _objName;
 		try
 		{
 			this.mOssClient.PutObject(_bucketName, _objName, _fileName);
@@ -67,37 +62,32 @@ public class DLOssTransmiter
 		}
 		catch (OssException ex)
 		{
-			MHDebug.LogError(string.Format("上传文件失败 error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}", new object[]
-			{
-				ex.ErrorCode,
-				ex.Message,
-				ex.RequestId,
-				ex.HostId
-			}));
+			MHDebug.LogError(string.Format("上传文件失败 error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
+				ex.ErrorCode, ex.Message, ex.RequestId, ex.HostId));
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			MHDebug.LogError("上传文件失败:" + ex2.Message);
+			MHDebug.LogError("上传文件失败:" + ex.Message);
 		}
 	}
 
 	public void getObject(string _bucketName, string _objName, string _fileName)
 	{
-		_objName = "driveLine/robotVehicle/" + DLABTool.GetBuildTargetPath().ToString() + _objName;
+		_objName = "driveLine/robotVehicle/" + DLABTool.GetBuildTargetPath() + _objName;
 		try
 		{
-			OssObject @object = this.mOssClient.GetObject(_bucketName, _objName);
-			using (Stream content = @object.Content)
+			OssObject ossObject = this.mOssClient.GetObject(_bucketName, _objName);
+			using (Stream content = ossObject.Content)
 			{
-				byte[] array = new byte[1024];
+				byte[] buffer = new byte[1024];
 				// FileMode.Create truncates any existing file at _fileName. The stream is closed
 				// even if reading throws.
 				using (FileStream fileStream = File.Open(_fileName, FileMode.Create))
 				{
 					int count;
-					while ((count = content.Read(array, 0, 1024)) != 0)
+					while ((count = content.Read(buffer, 0, 1024)) != 0)
 					{
-						fileStream.Write(array, 0, count);
+						fileStream.Write(buffer, 0, count);
 					}
 					fileStream.Close();
 				}
@@ -112,7 +102,7 @@ public class DLOssTransmiter
 
 	public bool isObjectExist(string _bucketName, string _objName)
 	{
-		_objName = "driveLine/robotVehicle/" + DLABTool.GetBuildTargetPath().ToString() + _objName;
+		_objName = "driveLine/robotVehicle/" + DLABTool.GetBuildTargetPath() + _objName;
 		bool result = false;
 		try
 		{

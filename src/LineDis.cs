@@ -64,10 +64,10 @@ public class LineDis : MHGameObject
 			// exactly on the target.
 			if (this.mTimer < this.mLineLerpTimer)
 			{
-				int num = this.mLineLerpTimer - this.mTimer;
-				this.mCurrentStartVec = Vector3.Lerp(this.mCurrentStartVec, this.mStartVec, 1f / (float)num);
-				this.mCurrentEndVec = Vector3.Lerp(this.mCurrentEndVec, this.mEndVec, 1f / (float)num);
-				this.mCurrentColor = Color.Lerp(this.mCurrentColor, this.mColor, 1f / (float)num);
+				int leftCount = this.mLineLerpTimer - this.mTimer;
+				this.mCurrentStartVec = Vector3.Lerp(this.mCurrentStartVec, this.mStartVec, 1f / leftCount);
+				this.mCurrentEndVec = Vector3.Lerp(this.mCurrentEndVec, this.mEndVec, 1f / leftCount);
+				this.mCurrentColor = Color.Lerp(this.mCurrentColor, this.mColor, 1f / leftCount);
 				this.mTimer++;
 			}
 			else
@@ -79,11 +79,11 @@ public class LineDis : MHGameObject
 				this.mTimer = 0;
 			}
 		}
-		Vector2 vector = MainUI.getInstance.mLineUI.GetUIVector2(LineUI.GetVector3BetweenPoint(this.mCurrentStartVec, this.mCurrentEndVec));
-		Vector2 vector2 = MainUI.getInstance.mLineUI.GetUIVector2(VehicleContol.getInstance.mMainCar.transform.position);
+		Vector2 lineCenterPos = MainUI.getInstance.mLineUI.GetUIVector2(LineUI.GetVector3BetweenPoint(this.mCurrentStartVec, this.mCurrentEndVec));
+		Vector2 carPos = MainUI.getInstance.mLineUI.GetUIVector2(VehicleContol.getInstance.mMainCar.transform.position);
 		// mDic is 1 when the midpoint is at or right of the car on screen, else -1; it mirrors the
 		// label so it sits on the side away from the car.
-		if (vector.x >= vector2.x)
+		if (lineCenterPos.x >= carPos.x)
 		{
 			this.mDic = 1f;
 		}
@@ -97,12 +97,12 @@ public class LineDis : MHGameObject
 			this.mText.GetComponent<RectTransform>().localScale = new Vector3(this.mDic, 1f, 1f);
 			this.mText_Image.localScale = new Vector3(this.mDic * this.mText_Image_Scale.x, this.mText_Image_Scale.y, this.mText_Image_Scale.z);
 			this.mText_Image.anchoredPosition = new Vector2(this.mDic * this.mText_Image_Pos.x, this.mText_Image_Pos.y);
-			this.mLine_Dis.anchoredPosition3D = new Vector3(vector.x, vector.y, 0f);
+			this.mLine_Dis.anchoredPosition3D = new Vector3(lineCenterPos.x, lineCenterPos.y, 0f);
 			this.mLine_Image.localRotation = Quaternion.Euler(0f, 0f, LineUI.GetVector2Angle(MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentStartVec), MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentEndVec)));
 			this.mLine_Image.sizeDelta = new Vector3(LineUI.GetVector2Dis(MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentStartVec), MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentEndVec)), this.mLine_Image_SizeData.y);
 			// The distance is rounded to 3 decimals and then to whole centimetres, e.g. 1.23456
 			// becomes 1.235 and then 124cm (123.5 rounds to even).
-			this.mText.text = Mathf.Round((float)Math.Round((double)LineUI.GetVector3Dis(this.mCurrentStartVec, this.mCurrentEndVec), 3) * 100f) + "cm";
+			this.mText.text = Mathf.Round((float)Math.Round(LineUI.GetVector3Dis(this.mCurrentStartVec, this.mCurrentEndVec), 3) * 100f) + "cm";
 			this.mText.color = this.mCurrentColor;
 		}
 		else
@@ -111,13 +111,13 @@ public class LineDis : MHGameObject
 			// mORIGIN_LENGHT and shifted so the projected image's centre matches its position in
 			// the main UI. The result is then converted into mProjectMask space.
 			this.mProVector3 = MainUI.getInstance.mRectTransform.InverseTransformPoint(MainUI.getInstance.mProjectUI.mProjectImage.position);
-			Vector2 vector3 = CameraControl.getInstance.mOverallViewCamera.gameObject.GetComponent<Camera>().WorldToScreenPoint(this.mCurrentStartVec);
-			Vector2 vector4 = CameraControl.getInstance.mOverallViewCamera.gameObject.GetComponent<Camera>().WorldToScreenPoint(this.mCurrentEndVec);
-			Vector2 vector5 = new Vector2(vector3.x / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x + this.mProVector3.x - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x / 2f, vector3.y / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y + this.mProVector3.y - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y / 2f);
-			Vector2 vector6 = new Vector2(vector4.x / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x + this.mProVector3.x - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x / 2f, vector4.y / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y + this.mProVector3.y - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y / 2f);
-			Vector3 v = MainUI.getInstance.mProjectUI.mProjectMask.InverseTransformPoint(MainUI.getInstance.mRectTransform.TransformPoint(LineUI.GetVector2BetweenPoint(vector5, vector6)));
+			Vector2 startScreenPos = CameraControl.getInstance.mOverallViewCamera.gameObject.GetComponent<Camera>().WorldToScreenPoint(this.mCurrentStartVec);
+			Vector2 endScreenPos = CameraControl.getInstance.mOverallViewCamera.gameObject.GetComponent<Camera>().WorldToScreenPoint(this.mCurrentEndVec);
+			Vector2 startProjectPos = new Vector2(startScreenPos.x / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x + this.mProVector3.x - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x / 2f, startScreenPos.y / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y + this.mProVector3.y - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y / 2f);
+			Vector2 endProjectPos = new Vector2(endScreenPos.x / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x + this.mProVector3.x - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.x / 2f, endScreenPos.y / MainUI.getInstance.mProjectUI.mORIGIN_LENGHT * MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y + this.mProVector3.y - MainUI.getInstance.mProjectUI.mProjectImage.sizeDelta.y / 2f);
+			Vector3 centerPos = MainUI.getInstance.mProjectUI.mProjectMask.InverseTransformPoint(MainUI.getInstance.mRectTransform.TransformPoint(LineUI.GetVector2BetweenPoint(startProjectPos, endProjectPos)));
 			this.mLine_Dis.SetParent(MainUI.getInstance.mProjectUI.mProjectMask);
-			this.mLine_Dis.anchoredPosition = v;
+			this.mLine_Dis.anchoredPosition = centerPos;
 			this.mLine_Dis.localScale = Vector3.one;
 			this.mText.GetComponent<RectTransform>().localScale = new Vector3(this.mDic, 1f, 1f);
 			// The label is shown at half size and half offset on the overview map.
@@ -125,7 +125,7 @@ public class LineDis : MHGameObject
 			this.mText_Image.anchoredPosition = new Vector2(this.mDic * this.mText_Image_Pos.x / 2f, this.mText_Image_Pos.y / 2f);
 			this.mLine_Image.localRotation = Quaternion.Euler(0f, 0f, LineUI.GetVector2Angle(MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentStartVec), MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentEndVec)));
 			this.mLine_Image.sizeDelta = new Vector3(LineUI.GetVector2Dis(MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentStartVec), MainUI.getInstance.mLineUI.GetUIVector2(this.mCurrentEndVec)), this.mLine_Image_SizeData.y);
-			this.mText.text = Mathf.Round((float)Math.Round((double)LineUI.GetVector3Dis(this.mCurrentStartVec, this.mCurrentEndVec), 3) * 100f) + "cm";
+			this.mText.text = Mathf.Round((float)Math.Round(LineUI.GetVector3Dis(this.mCurrentStartVec, this.mCurrentEndVec), 3) * 100f) + "cm";
 			this.mText.color = this.mCurrentColor;
 		}
 	}

@@ -87,10 +87,10 @@ public class LineUIDis : MHGameObject
             {
                 // The step is 1/(12 - mTimer), giving 1/12, 1/11, and so on up to 1/1. The motion
                 // is linear, and on frame 12 the value equals the target exactly.
-                int mLerp_Number = mLINE_LERP_TIMER - mTimer;
-                mCurrentStartVec = Vector3.Lerp(mCurrentStartVec, mStartVec, 1f / mLerp_Number);
-                mCurrentEndVec = Vector3.Lerp(mCurrentEndVec, mEndVec, 1f / mLerp_Number);
-                mCurrentColor = Color.Lerp(mCurrentColor, mColor, 1f / mLerp_Number);
+                int lerpNumber = mLINE_LERP_TIMER - mTimer;
+                mCurrentStartVec = Vector3.Lerp(mCurrentStartVec, mStartVec, 1f / lerpNumber);
+                mCurrentEndVec = Vector3.Lerp(mCurrentEndVec, mEndVec, 1f / lerpNumber);
+                mCurrentColor = Color.Lerp(mCurrentColor, mColor, 1f / lerpNumber);
                 mTimer++;
             }
             else
@@ -111,32 +111,32 @@ public class LineUIDis : MHGameObject
         {
             mHsjVector3 = MainUI.getInstance.mRectTransform.InverseTransformPoint(mHsjRawImage.position);
 
-            Vector2 mStartVector2 = mHsjCamera.WorldToScreenPoint(mCurrentStartVec);
-            Vector2 mEndVector2 = mHsjCamera.WorldToScreenPoint(mCurrentEndVec);
+            Vector2 startVector2 = mHsjCamera.WorldToScreenPoint(mCurrentStartVec);
+            Vector2 endVector2 = mHsjCamera.WorldToScreenPoint(mCurrentEndVec);
 
-            Vector2 mCalculateStartVector;
-            Vector2 mCalculateEndVector;
+            Vector2 calculateStartVector;
+            Vector2 calculateEndVector;
 
             if (mDic == -1)
             {
                 // Maps screen pixels onto the mirror image around its centre. With width 200,
                 // scale 1.5 and x=256: 256/1024*300 = 75, and 75 - 150 gives -75 from the centre.
                 // An x of 512 lands on the centre.
-                mCalculateStartVector = new Vector2(mStartVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x / 2,
-                                                     mStartVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y / 2);
+                calculateStartVector = new Vector2(startVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x / 2,
+                                                     startVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y / 2);
 
-                mCalculateEndVector = new Vector2(mEndVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x / 2,
-                                                   mEndVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y / 2);
+                calculateEndVector = new Vector2(endVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x / 2,
+                                                   endVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.y / 2);
 
                 mHsjRotio = MainUI.getInstance.mMainVehicleUI.mLeftMirror.localScale.x;
             }
             else
             {
-                mCalculateStartVector = new Vector2(mStartVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x / 2,
-                                                     mStartVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y / 2);
+                calculateStartVector = new Vector2(startVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x / 2,
+                                                     startVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y / 2);
 
-                mCalculateEndVector = new Vector2(mEndVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x / 2,
-                                                   mEndVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y / 2);
+                calculateEndVector = new Vector2(endVector2.x / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x + mHsjVector3.x - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x / 2,
+                                                   endVector2.y / mORIGIN_LENGHT * mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y + mHsjVector3.y - mHsjWide * MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.y / 2);
 
                 mHsjRotio = MainUI.getInstance.mMainVehicleUI.mRightMirror.localScale.x;
             }
@@ -147,15 +147,15 @@ public class LineUIDis : MHGameObject
             mText_Image.localRotation = Quaternion.Euler(0f, mAngle, 0f);
             mText.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0f, mAngle, 0f);
 
-            Vector3 mLinePosition = mLine_Parent.InverseTransformPoint(MainUI.getInstance.mRectTransform.TransformPoint(LineUI.GetVector2BetweenPoint(mCalculateStartVector, mCalculateEndVector)));
+            Vector3 linePosition = mLine_Parent.InverseTransformPoint(MainUI.getInstance.mRectTransform.TransformPoint(LineUI.GetVector2BetweenPoint(calculateStartVector, calculateEndVector)));
             mLine_UI_Dis.SetParent(mLine_Parent);
-            mLine_UI_Dis.anchoredPosition = mLinePosition;
+            mLine_UI_Dis.anchoredPosition = linePosition;
             mLine_UI_Dis.localScale = Vector3.one;
 
-            mLine_Image.localRotation = Quaternion.Euler(0f, 0f, LineUI.GetVector2Angle(mCalculateStartVector, mCalculateEndVector));
+            mLine_Image.localRotation = Quaternion.Euler(0f, 0f, LineUI.GetVector2Angle(calculateStartVector, calculateEndVector));
             // The end points already include the mirror's scale. Dividing by the x scale gives a
             // length that matches the scaled parent.
-            mLine_Image.sizeDelta = new Vector2(LineUI.GetVector2Dis(mCalculateStartVector, mCalculateEndVector) / mHsjRotio, mLine_Image.sizeDelta.y);
+            mLine_Image.sizeDelta = new Vector2(LineUI.GetVector2Dis(calculateStartVector, calculateEndVector) / mHsjRotio, mLine_Image.sizeDelta.y);
 
             // World distance is rounded to 3 decimals and shown as whole units times 100. For
             // example, 1.2371 becomes 1.237, then 123.7, then "124cm".
@@ -264,10 +264,10 @@ public class LineUIDis : MHGameObject
 
     void creatCube(Vector3 _vec)
     {
-        GameObject mGameObject = GameObject.CreatePrimitive(PrimitiveType.Cube);
-        mGameObject.transform.localPosition = _vec;
-        mGameObject.transform.localScale = Vector3.one * 0.1f;
-        mGameObject.layer = LayerMask.NameToLayer("Line");
-        mGameObject.GetComponent<MeshRenderer>().material.color = Color.red;
+        GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        cube.transform.localPosition = _vec;
+        cube.transform.localScale = Vector3.one * 0.1f;
+        cube.layer = LayerMask.NameToLayer("Line");
+        cube.GetComponent<MeshRenderer>().material.color = Color.red;
     }
 }

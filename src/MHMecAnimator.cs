@@ -29,13 +29,13 @@ public class MHMecAnimator : MHGameObject
     void Update()
     {
         // Only layer 0 is checked, so clips on other layers never fire start or end events.
-        AnimatorStateInfo mANStateInfo = _animator.GetCurrentAnimatorStateInfo(0);
+        AnimatorStateInfo stateInfo = _animator.GetCurrentAnimatorStateInfo(0);
         // -1 means no registered state is playing; only then is the list scanned for one to start.
         if (mPlayingIndex == -1)
         {
             for (int i = 0; i < mLayerAnimNameList.size; ++i)
             {
-                if (mANStateInfo.IsName(mLayerAnimNameList[i]))
+                if (stateInfo.IsName(mLayerAnimNameList[i]))
                 {
 
                     mPlayingIndex = i;
@@ -54,7 +54,7 @@ public class MHMecAnimator : MHGameObject
             // Playing time counts from the frame after the start was seen, so a state leaving on
             // that frame reports 0.
             mPlayingTime += Time.deltaTime;
-            if (!mANStateInfo.IsName(mLayerAnimNameList[mPlayingIndex]))
+            if (!stateInfo.IsName(mLayerAnimNameList[mPlayingIndex]))
             {
                 if (mEndAnimEventList[mPlayingIndex] != null)
                 {
@@ -80,7 +80,7 @@ public class MHMecAnimator : MHGameObject
         MHMecAnimator _mecAnimator = _gameObject.GetComponent<MHMecAnimator>();
         if (_mecAnimator == null)
         {
-            _mecAnimator = _gameObject.AddComponent<MHMecAnimator>() as MHMecAnimator;
+            _mecAnimator = _gameObject.AddComponent<MHMecAnimator>();
         }
         _mecAnimator.mAnimator = _animator;
         return _mecAnimator;

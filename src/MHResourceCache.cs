@@ -77,7 +77,7 @@ public class MHResourceCache
         if (_object != null)
         {
             mResourceDic.Add(name, _object);
-            return (UnityEngine.Object)_object;
+            return _object;
         }
         return null;
     }
@@ -96,7 +96,7 @@ public class MHResourceCache
         if (_object != null)
         {
             mResourceDic.Add(name, _object);
-            return (UnityEngine.Object)_object;
+            return _object;
         }
         return null;
     }
@@ -134,11 +134,11 @@ public class MHResourceCache
             mResourceDic.Add(_name, _object);
             return _object;
         }
-        UnityEngine.Object _object1 = MHLoad.getInstance.load(_name, _ifDown);
-        if (_object1 != null)
+        UnityEngine.Object _loadedObject = MHLoad.getInstance.load(_name, _ifDown);
+        if (_loadedObject != null)
         {
-            mResourceDic.Add(_name, _object1);
-            return (UnityEngine.Object)_object1;
+            mResourceDic.Add(_name, _loadedObject);
+            return _loadedObject;
         }
         return null;
     }
@@ -181,8 +181,8 @@ public class MHResourceCache
 
     public GameObject objects(UnityEngine.Object _object)
     {
-        UnityEngine.Object _object1 = load(_object);
-        GameObject _gameObject = _object1 as GameObject;
+        UnityEngine.Object _cachedObject = load(_object);
+        GameObject _gameObject = _cachedObject as GameObject;
         return _gameObject;
     }
 

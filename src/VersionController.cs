@@ -23,14 +23,13 @@ public class VersionController
 		return _json;
 	}
 
-	public static Hashtable returnHashtable(string _jsonText)
+	public static Hashtable returnHashtable(string _jsonPath)
 	{
 		Hashtable _hashtable = new Hashtable ();
 
-		// Despite the name, the argument is the path of the JSON file.
-		if (File.Exists (_jsonText))
+		if (File.Exists (_jsonPath))
 		{
-			_hashtable = MHTool.jsonDecode (getJson (_jsonText)) as Hashtable;
+			_hashtable = MHTool.jsonDecode (getJson (_jsonPath)) as Hashtable;
 		}
 
 		return _hashtable;
@@ -40,21 +39,21 @@ public class VersionController
 	/// Returns one version for "OSS", one per entry for "History", and an empty list for any other
 	/// key or a missing file.
 	/// </summary>
-	public static List<int> returnVersion(string _jsonText, string _key)
+	public static List<int> returnVersion(string _jsonPath, string _key)
 	{
 		List<int> _version = new List<int> ();
 
-		if (File.Exists (_jsonText))
+		if (File.Exists (_jsonPath))
 		{
 			switch (_key) 
 			{
 				case "OSS":
-					_version.Add (int.Parse ((returnHashtable (_jsonText) [_key] as
+					_version.Add (int.Parse ((returnHashtable (_jsonPath) [_key] as
 						Hashtable) ["Version"].ToString ()));
 				break;
 
 				case "History":
-					ArrayList _array = returnHashtable (_jsonText) [_key] as ArrayList;
+					ArrayList _array = returnHashtable (_jsonPath) [_key] as ArrayList;
 
 					for (int i = 0; i < _array.Count; ++i) {
 						_version.Add (int.Parse ((_array [i] as Hashtable) ["Version"].ToString ()));
