@@ -175,7 +175,7 @@ public class ABResourceControl
                 }
 
                 // 将robot.json数据替换
-                DataControl.getInstance.mJSON_ROBOT = MHTool.jsonDecode(serverRecordFile.RobotConfig.ToString()) as Hashtable;
+                DataControl.getInstance.mJSON_ROBOT = MHTool.jsonDecode(serverRecordFile.RobotConfig) as Hashtable;
             }
         }
         else
@@ -187,7 +187,7 @@ public class ABResourceControl
             Hashtable localRecordHashtable = MHTool.jsonDecode(File.ReadAllText(localRecordFilePathNative)) as Hashtable;
             DataInfo.ABRecordFile localRecordFile = new DataInfo.ABRecordFile(localRecordHashtable);
             // 将robot.json数据替换
-            DataControl.getInstance.mJSON_ROBOT = MHTool.jsonDecode(localRecordFile.RobotConfig.ToString()) as Hashtable;
+            DataControl.getInstance.mJSON_ROBOT = MHTool.jsonDecode(localRecordFile.RobotConfig) as Hashtable;
         }
     }
 

@@ -56,8 +56,7 @@ public class DLABTool
 
     public static string GetBuildTargetPath()
     {
-        string path = "WebGL";
-        path = "Android";
+        string path = "Android";
         return path + "/";
     }
 }

@@ -129,7 +129,7 @@ public class EnvironmentControl : MHGameObject {
 
         // The first callback runs when loading starts. The second receives the prefab or null, and
         // null falls back to loadWWW from local storage.
-        GameObject _result = ABResourceControl.getInstance.loadSingleAssetBundleResByName(_environmentName,
+        ABResourceControl.getInstance.loadSingleAssetBundleResByName(_environmentName,
             () => { },
             (GameObject _gameObject) => {
 
@@ -160,7 +160,7 @@ public class EnvironmentControl : MHGameObject {
                     StartCoroutine(loadWWW(_environmentName, prefabType.envrionment,()=> { }));
                     MHDebug.LogError("LOCAL*Environment");
                 }
-            }) as GameObject;
+            });
     }
     //创建车辆
     public void loadVehicle(string _vehicleName,Action _action) {
@@ -190,7 +190,7 @@ public class EnvironmentControl : MHGameObject {
             }
         }
 
-        GameObject _result = ABResourceControl.getInstance.loadSingleAssetBundleResByName(_vehicleName,
+        ABResourceControl.getInstance.loadSingleAssetBundleResByName(_vehicleName,
             () => {
                 //打开遮罩
                 MainUI.getInstance.setMask(true);
@@ -218,7 +218,7 @@ public class EnvironmentControl : MHGameObject {
                     StartCoroutine(loadWWW(_vehicleName, prefabType.vehicle,_action));
                     MHDebug.LogError("LOCAL*VEHICLE");
                 }
-            }) as GameObject;
+            });
     }
     /// <summary>
     /// Clears both names, so the next loadRobotObj reloads the vehicle and the scene even when the
@@ -353,7 +353,7 @@ public class EnvironmentControl : MHGameObject {
         }
         // Reached only on success. Environments reset the flag to true, while vehicles keep its
         // previous value.
-        Debug.LogErrorFormat("LOCAL加载{0}{1}", _abName == null ? "未知" : _abName, (mFirstLoadFail ? "成功" : "失败").ToString());
+        Debug.LogErrorFormat("LOCAL加载{0}{1}", _abName == null ? "未知" : _abName, mFirstLoadFail ? "成功" : "失败");
     }
     /// <summary>
     /// Returns null. Its only effect is to set ProjectConstant.mEnvironmentDingPeng from a child

@@ -69,7 +69,7 @@ public class Line : MHGameObject
 
 	public PrefabPool creatPool(string _preName, int _count)
 	{
-		PrefabPool _prefabPool = new PrefabPool (Resources.Load<Transform> (3 + "D/Line/" + _preName));
+		PrefabPool _prefabPool = new PrefabPool (Resources.Load<Transform> ("3D/Line/" + _preName));
 
 		_prefabPool.preloadAmount = _count;
 		_prefabPool.cullDespawned = false;
@@ -153,7 +153,7 @@ public class Line : MHGameObject
 
 			// Only the last entry's duration is used for the whole batch; an empty array draws
 			// nothing.
-			StartCoroutine (twinkleLine (float.Parse (_lineInfo [_lineInfo.Length - 1].Split (',') [5].ToString (), CultureInfo.InvariantCulture),
+			StartCoroutine (twinkleLine (float.Parse (_lineInfo [_lineInfo.Length - 1].Split (',') [5], CultureInfo.InvariantCulture),
 				_spawnerLine, _spawnerGam, _isTwinkle));
 		}
 	}
@@ -185,7 +185,7 @@ public class Line : MHGameObject
 					float.Parse (_pointInfo [i].Split (',') [3], CultureInfo.InvariantCulture));
 			}
 
-			StartCoroutine (twinkleLine (float.Parse (_pointInfo [_pointInfo.Length - 1].Split (',') [4].ToString (), CultureInfo.InvariantCulture),
+			StartCoroutine (twinkleLine (float.Parse (_pointInfo [_pointInfo.Length - 1].Split (',') [4], CultureInfo.InvariantCulture),
 				_spawnerLine, _spawnerGam, false));
 		}
 	}
@@ -328,8 +328,8 @@ public class Line : MHGameObject
 	/// <param name="_index_Z">Index z.</param>
 	public Vector3 splicingVector3(string[] _str, int _index_X, int _index_Z, float _offsetY)
 	{
-		Vector3 _pos = new Vector3 (float.Parse ((_str [_index_X]), CultureInfo.InvariantCulture), 0,
-			float.Parse ((_str [_index_Z]), CultureInfo.InvariantCulture));
+		Vector3 _pos = new Vector3 (float.Parse (_str [_index_X], CultureInfo.InvariantCulture), 0,
+			float.Parse (_str [_index_Z], CultureInfo.InvariantCulture));
 
 		// Height comes from the ground under x,z plus the offset, not from the data.
 		return getRoadRaycastPoint (_pos, _offsetY);

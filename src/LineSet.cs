@@ -23,14 +23,14 @@ public class LineSet : MHGameObject
 
 	private void Start()
 	{
-		if (null != base.getTransform.GetComponent<MeshRenderer>())
+		if (null != getTransform.GetComponent<MeshRenderer>())
 		{
-			this.mGetMeshRenderer = base.getTransform.GetComponent<MeshRenderer>();
+			this.mGetMeshRenderer = getTransform.GetComponent<MeshRenderer>();
 			this.mGetMaterial = this.mGetMeshRenderer.material;
 		}
-		if (null != base.getTransform.GetComponent<RawImage>())
+		if (null != getTransform.GetComponent<RawImage>())
 		{
-			this.mGetRawImage = base.getTransform.GetComponent<RawImage>();
+			this.mGetRawImage = getTransform.GetComponent<RawImage>();
 		}
 	}
 
@@ -38,7 +38,7 @@ public class LineSet : MHGameObject
 	{
 		if (this.mSetState)
 		{
-			if ((bool)this.mGetMaterial)
+			if (this.mGetMaterial)
 			{
 				// The colour index is only applied while the line is shown; hiding resets it to 0,
 				// meaning unset.
@@ -48,27 +48,27 @@ public class LineSet : MHGameObject
 			{
 				// The coroutine is started by name so that StopCoroutine with the same name can
 				// end it. A blink already running is stopped first, so one copy runs.
-				base.StopCoroutine("setTwinkle");
-				base.StartCoroutine("setTwinkle");
+				StopCoroutine("setTwinkle");
+				StartCoroutine("setTwinkle");
 				return;
 			}
-			base.StopCoroutine("setTwinkle");
-			if ((bool)this.mGetMeshRenderer)
+			StopCoroutine("setTwinkle");
+			if (this.mGetMeshRenderer)
 			{
 				this.mGetMeshRenderer.enabled = true;
 			}
-			if ((bool)this.mGetRawImage)
+			if (this.mGetRawImage)
 			{
 				this.mGetRawImage.enabled = true;
 			}
 			return;
 		}
-		base.StopCoroutine("setTwinkle");
-		if ((bool)this.mGetMeshRenderer)
+		StopCoroutine("setTwinkle");
+		if (this.mGetMeshRenderer)
 		{
 			this.mGetMeshRenderer.enabled = false;
 		}
-		if ((bool)this.mGetRawImage)
+		if (this.mGetRawImage)
 		{
 			this.mGetRawImage.enabled = false;
 		}
@@ -79,22 +79,22 @@ public class LineSet : MHGameObject
 	{
 		while (this.mSetTwinkle)
 		{
-			if ((bool)this.mGetMeshRenderer)
+			if (this.mGetMeshRenderer)
 			{
 				this.mGetMeshRenderer.enabled = true;
 			}
-			if ((bool)this.mGetRawImage)
+			if (this.mGetRawImage)
 			{
 				this.mGetRawImage.enabled = true;
 			}
 			// Blinks with 1 second on and 1 second off, and exits at the loop check once
 			// mSetTwinkle is cleared.
 			yield return new WaitForSeconds(mWAIT_TIMER);
-			if ((bool)this.mGetMeshRenderer)
+			if (this.mGetMeshRenderer)
 			{
 				this.mGetMeshRenderer.enabled = false;
 			}
-			if ((bool)this.mGetRawImage)
+			if (this.mGetRawImage)
 			{
 				this.mGetRawImage.enabled = false;
 			}
@@ -105,8 +105,8 @@ public class LineSet : MHGameObject
 	public void setLineAttribute(int _state, int _twinkle, int _color)
 	{
 		// Any value above 0 means on.
-		this.mSetState = ((_state <= 0) ? false : true);
-		this.mSetTwinkle = ((_twinkle <= 0) ? false : true);
+		this.mSetState = _state > 0;
+		this.mSetTwinkle = _twinkle > 0;
 		// Once a colour is set, it keeps the lowest index seen until the line is hidden.
 		if (this.mCurrentColor == 0)
 		{

@@ -13,9 +13,9 @@ public class MHAnimation : MHGameObject
 
     private MHBetterList<string> mAnimNameList = new MHBetterList<string>();
 
-    private MHBetterList<MHAnimation.StartAnimEvent> mStartAnimEventList = new MHBetterList<MHAnimation.StartAnimEvent>();
+    private MHBetterList<StartAnimEvent> mStartAnimEventList = new MHBetterList<StartAnimEvent>();
 
-    private MHBetterList<MHAnimation.EndAnimEvent> mEndAnimEventList = new MHBetterList<MHAnimation.EndAnimEvent>();
+    private MHBetterList<EndAnimEvent> mEndAnimEventList = new MHBetterList<EndAnimEvent>();
 
     /// <summary>
     /// -1 means no tracked clip is playing; otherwise an index shared by the three parallel lists.
@@ -90,7 +90,7 @@ public class MHAnimation : MHGameObject
     /// The three lists must stay the same length; null callbacks are stored to keep indices
     /// aligned. Adding the same name twice makes the later entry unreachable.
     /// </summary>
-    public void addClipWithEvent(string _name, MHAnimation.StartAnimEvent _startAnimEvent = null, MHAnimation.EndAnimEvent _endAnimEvent = null)
+    public void addClipWithEvent(string _name, StartAnimEvent _startAnimEvent = null, EndAnimEvent _endAnimEvent = null)
     {
         this.mAnimNameList.Add(_name);
         this.mStartAnimEventList.Add(_startAnimEvent);

@@ -69,33 +69,33 @@ public class MHButtonAnimate : MonoBehaviour
     /// </summary>
     public void begin()
     {
-        MHAnimate.scaleTo(base.gameObject, base.gameObject, "scale1", this.mFrom1, this.mTo1, this.mDuration1, UITweener.Method.Linear);
+        MHAnimate.scaleTo(gameObject, gameObject, "scale1", this.mFrom1, this.mTo1, this.mDuration1, UITweener.Method.Linear);
     }
 
     public void scale1()
     {
-        MHAnimate.scaleTo(base.gameObject, base.gameObject, "scale2", this.mFrom2, this.mTo2, this.mDuration2, UITweener.Method.Linear);
+        MHAnimate.scaleTo(gameObject, gameObject, "scale2", this.mFrom2, this.mTo2, this.mDuration2, UITweener.Method.Linear);
     }
 
     public void scale2()
     {
-        MHAnimate.scaleTo(base.gameObject, base.gameObject, "scale3", this.mFrom3, this.mTo3, this.mDuration3, UITweener.Method.Linear);
+        MHAnimate.scaleTo(gameObject, gameObject, "scale3", this.mFrom3, this.mTo3, this.mDuration3, UITweener.Method.Linear);
     }
 
     public void scale3()
     {
-        MHAnimate.scaleTo(base.gameObject, base.gameObject, "scale4", this.mFrom4, this.mTo4, this.mDuration4, UITweener.Method.Linear);
+        MHAnimate.scaleTo(gameObject, gameObject, "scale4", this.mFrom4, this.mTo4, this.mDuration4, UITweener.Method.Linear);
     }
 
     public void scale4()
     {
-        MHAnimate.scaleTo(base.gameObject, base.gameObject, "scale5", this.mFrom5, this.mTo5, this.mDuration5, UITweener.Method.Linear);
+        MHAnimate.scaleTo(gameObject, gameObject, "scale5", this.mFrom5, this.mTo5, this.mDuration5, UITweener.Method.Linear);
     }
 
     public void scale5()
     {
         // Empty callback name ends the chain here.
-        MHAnimate.scaleTo(base.gameObject, base.gameObject, string.Empty, this.mFrom6, this.mTo6, this.mDuration6, UITweener.Method.Linear);
+        MHAnimate.scaleTo(gameObject, gameObject, string.Empty, this.mFrom6, this.mTo6, this.mDuration6, UITweener.Method.Linear);
     }
 
     public void destroy()

@@ -24,7 +24,7 @@ public class MainScene : MHGameObject
     {
         new GameObject("MainScene").AddComponent<MainScene>();
         //创建 GameController，它的 Start 会调用 start
-        GameController _gameController = GameController.getInstance;
+        _ = GameController.getInstance;
     }
 
     /// <summary>
@@ -38,9 +38,9 @@ public class MainScene : MHGameObject
         new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("PlatformCallReceiver").AddComponent<PlatformCallReceiver>();
 
-        VehicleContol _vehicleContol = VehicleContol.getInstance;
-        EnvironmentControl _environmentControl = EnvironmentControl.getInstance;
-        InputControl _inputControl = InputControl.getInstance;
-        LineController _lineController = LineController.getInstance;
+        _ = VehicleContol.getInstance;
+        _ = EnvironmentControl.getInstance;
+        _ = InputControl.getInstance;
+        _ = LineController.getInstance;
     }
 }

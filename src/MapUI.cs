@@ -75,7 +75,7 @@ public class MapUI : MHGameObject
     {
         // Width over height, e.g. 1920x1080 gives about 1.78. It is read only here, so a later
         // resize is not picked up.
-        mScreenRatio = (float)Screen.width / (float)Screen.height;
+        mScreenRatio = (float)Screen.width / Screen.height;
         getTransform.GetComponent<RectTransform>().sizeDelta = new Vector2(0f , 0f);
     }
 

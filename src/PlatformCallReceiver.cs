@@ -94,7 +94,7 @@ public class PlatformCallReceiver : MHGameObject
         string[] rotationStrArray = _rotationStr.Split(mSPLIT_SIGN);
         if (rotationStrArray.Length >= 3)
         {
-            Vector3 rotationVector3 = new Vector3(float.Parse(rotationStrArray[0], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[1], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[2], CultureInfo.InvariantCulture)); ;
+            Vector3 rotationVector3 = new Vector3(float.Parse(rotationStrArray[0], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[1], CultureInfo.InvariantCulture), float.Parse(rotationStrArray[2], CultureInfo.InvariantCulture));
             CameraControl.getInstance.setCarCameraRotation(rotationVector3);
         }
     }
