@@ -382,7 +382,7 @@ public class EnvironmentControl : MHGameObject {
         Transform[] ts = _gameObject.GetComponentsInChildren<Transform>(true);
         foreach (Transform item in ts) {
 
-            if (LayerMask.LayerToName(item.gameObject.layer) == "Ground"
+            if (LayerMask.LayerToName(item.gameObject.layer) == ProjectConstant.mGROUND_LAYERNAME
                 && item.name.Contains("-")) {
 
                 RobotTrainerControl.getInstance.mBianHao[item.name] = item.gameObject.AddComponent<LineSet>();

@@ -267,7 +267,7 @@ public class LineUIDis : MHGameObject
         GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
         cube.transform.localPosition = _vec;
         cube.transform.localScale = Vector3.one * 0.1f;
-        cube.layer = LayerMask.NameToLayer("Line");
+        cube.layer = LayerMask.NameToLayer(ProjectConstant.mLINE_LAYERNAME);
         cube.GetComponent<MeshRenderer>().material.color = Color.red;
     }
 }

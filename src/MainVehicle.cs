@@ -233,7 +233,7 @@ public class MainVehicle : MHGameObject
 
 		// The roof renderer is hidden while the car is under a Line-layer collider carrying its
 		// name, and shown again once nothing is overhead.
-		if (Physics.Raycast (getTransform.position, Vector3.up, out hit, 100, 1 << LayerMask.NameToLayer ("Line"))) 
+		if (Physics.Raycast (getTransform.position, Vector3.up, out hit, 100, 1 << LayerMask.NameToLayer (ProjectConstant.mLINE_LAYERNAME))) 
 		{
 			if (hit.collider != null && hit.collider.name == ProjectConstant.mEnvironmentDingPeng.name
 				&& ProjectConstant.mEnvironmentDingPeng.enabled) 

@@ -373,7 +373,7 @@ public class OverallViewCamera : MHGameObject
         RaycastHit hit;
         // The ray starts at y 0 and reaches 10 units down, so a point counts as inside the map
         // only with a Ground-layer collider in that span.
-        bool raytest = Physics.Raycast(_newWorldPos, Vector3.down, out hit, 10.0f, 1 << LayerMask.NameToLayer("Ground"));
+        bool raytest = Physics.Raycast(_newWorldPos, Vector3.down, out hit, 10.0f, 1 << LayerMask.NameToLayer(ProjectConstant.mGROUND_LAYERNAME));
         result = !raytest;
 
         return result;
